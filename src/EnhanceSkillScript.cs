@@ -69,6 +69,7 @@ public class EnhanceSkillScript
 		if (null == textAsset)
 		{
 			Debug.Log("Error");
+			return;
 		}
 		
 		string scripts = textAsset.text;

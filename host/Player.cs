@@ -1,0 +1,176 @@
+// The player's side of the host: each command acts on the scene as a player's touch, key or wait
+// would, then runs a frame; "show" prints the active objects with their label text, sprite names and
+// values. Tests drive the game through this class too.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public class Player
+{
+    public void Start(string sceneName)
+    {
+        EngineLoop.LoadScene(sceneName);
+        EngineLoop.RunFrame();
+    }
+
+    public void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+            EngineLoop.RunFrame();
+    }
+
+    public void Wait(float seconds)
+    {
+        Frames(Math.Max(1, (int)Math.Round(seconds / Time.deltaTime)));
+    }
+
+    // Returns false on quit.
+    public bool Command(string line, TextWriter output)
+    {
+        string[] parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        try
+        {
+            switch (parts[0])
+            {
+                case "click":
+                    Click(parts[1]);
+                    break;
+                case "type":
+                    Find(parts[1]).GetComponent<UIInput>().value = parts.Length > 2 ? parts[2] : string.Empty;
+                    Find(parts[1]).GetComponent<UIInput>().Submit();
+                    Frames(1);
+                    break;
+                case "pick":
+                    Pick(Find(parts[1]), parts.Length > 2 ? parts[2] : string.Empty);
+                    Frames(1);
+                    break;
+                case "key":
+                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1]));
+                    Frames(1);
+                    break;
+                case "wait":
+                    Wait(float.Parse(parts[1], CultureInfo.InvariantCulture));
+                    break;
+                case "show":
+                    output.Write(Show(parts.Length > 1 ? parts[1] : null));
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    output.WriteLine("unknown command: " + parts[0]);
+                    break;
+            }
+        }
+        catch (ArgumentException e)
+        {
+            output.WriteLine(e.Message);
+        }
+        return true;
+    }
+
+    public GameObject Find(string path)
+    {
+        GameObject found = EngineLoop.FindPath(EngineLoop.Roots, path);
+        if (found == null)
+            throw new ArgumentException("no object " + path);
+        return found;
+    }
+
+    // A click on a UI object (under a UIRoot) is NGUI's press and click; on a world object it is a
+    // mouse press that the raycast reports on that object.
+    public void Click(string path)
+    {
+        GameObject go = Find(path);
+        if (!go.activeInHierarchy)
+            throw new ArgumentException(path + " is not active");
+        if (IsUi(go))
+        {
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+            Frames(1);
+            return;
+        }
+        Physics.pointed = go.GetComponent<Collider>();
+        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        Input.PressMouseButton(0);
+        Frames(1);
+        Input.HoldMouseButton(0, false);
+        Physics.pointed = null;
+    }
+
+    static bool IsUi(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            if (t.GetComponent<UIRoot>() != null)
+                return true;
+        }
+        return false;
+    }
+
+    static void Pick(GameObject go, string value)
+    {
+        if (go.GetComponent<UIPopupList>() is UIPopupList popup && popup)
+            popup.value = value;
+        else if (go.GetComponent<UISlider>() is UISlider slider && slider)
+            slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+        else if (go.GetComponent<UIToggle>() is UIToggle toggle && toggle)
+            toggle.value = bool.Parse(value);
+        else
+            throw new ArgumentException(go.name + " has no popup list, slider or toggle");
+    }
+
+    // The screen: each active object, indented under its parent, with what its widgets show.
+    public string Show(string path)
+    {
+        StringBuilder builder = new StringBuilder();
+        if (path != null)
+            Show(Find(path).transform, 0, builder);
+        else
+        {
+            foreach (GameObject root in EngineLoop.Roots)
+                Show(root.transform, 0, builder);
+        }
+        return builder.ToString();
+    }
+
+    static void Show(Transform node, int depth, StringBuilder builder)
+    {
+        if (!node.gameObject.activeInHierarchy)
+            return;
+        builder.Append(new string(' ', depth * 2)).Append(node.gameObject.name);
+        foreach (Component component in node.gameObject.GetComponents<Component>())
+        {
+            switch (component)
+            {
+                case UILabel label when label.enabled:
+                    builder.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+                    break;
+                case UISprite sprite when sprite.enabled && sprite.spriteName.Length > 0:
+                    builder.Append(" [").Append(sprite.spriteName).Append(']');
+                    break;
+                case UITexture texture when texture.enabled && texture.mainTexture != null:
+                    builder.Append(" [texture ").Append(texture.mainTexture.name).Append(']');
+                    break;
+                case UIInput input:
+                    builder.Append(" input=\"").Append(input.value).Append('"');
+                    break;
+                case UIPopupList popup:
+                    builder.Append(" popup=\"").Append(popup.value).Append("\" of ").Append(popup.items.Count);
+                    break;
+                case UISlider slider:
+                    builder.Append(" slider=").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+                    break;
+                case UIToggle toggle:
+                    builder.Append(" toggle=").Append(toggle.value ? "on" : "off");
+                    break;
+            }
+        }
+        builder.Append('\n');
+        foreach (Transform child in node)
+            Show(child, depth + 1, builder);
+    }
+}

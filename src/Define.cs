@@ -1,0 +1,428 @@
+using UnityEngine;
+
+// 게임 전체에서 쓰는 열거형과 델리게이트.
+
+public enum LanguageIndex
+{
+    None,
+    Korean,
+    English,
+    Japanese,
+    Chinese_ch,
+    Chinese_th,
+}
+
+// 유닛.
+#region
+public enum UnitType
+{
+    None,
+    Defender,
+    Attacker,
+    Ranger,
+    Magician,
+    Healer,
+    Dog,
+    Structure,
+}
+
+public enum UnitWeapon
+{
+    None,
+    Sword,
+    Shield,
+    Bow,
+    Staff,
+}
+
+public enum Gender
+{
+    None,
+    Male,
+    Female,
+}
+
+public enum UnitCategory1
+{
+    None,
+    Human,
+    Beast,
+    Undead,
+    Building,
+}
+
+public enum AiType
+{
+    None,
+    Aggressive,
+    Defensive,
+}
+
+public enum UnitImageIndex
+{
+    Image1,
+    Image2,
+    Image3,
+    Image4,
+    Image5,
+    Image6,
+}
+
+// 소울스톤 이름의 숫자가 등급이다.
+public enum UnitGrade
+{
+    None,
+    Normal,
+    Rare,
+    Soul,
+    UltraNational,
+    Unique,
+    Legend,
+}
+
+public enum UnitState
+{
+    IDLE,
+    CASTING,
+    ACTION_END,
+    DEAD,
+}
+
+public enum TeamIndex
+{
+    PLAYER,
+    NPC,
+    ENEMY,
+    ENEMYNPC,
+}
+
+public enum TeamLineupIndex
+{
+    Name,
+    Level,
+    Grade,
+}
+
+public enum StageLineupIndex
+{
+    Name,
+    Level,
+    Grade,
+}
+
+// 스탯. MaxHealthPoint부터 Max 앞까지 BalanceStat의 열 순서이다.
+public enum StatusIndex
+{
+    None,
+    MaxHealthPoint,
+    MaxManaPoint,
+    PhysicalAttack,
+    MagicalAttack,
+    PhysicalDefence,
+    MagicalDefence,
+    Critical,
+    CriticalDamage,
+    AddDamage,
+    ReduceDamage,
+    Block,
+    Evade,
+    MovePoint,
+    TurnSpeed,
+    Max,
+}
+
+public enum SkillSlotIndex
+{
+    Start,
+    Recovery,
+    Attack,
+    Belong1,
+    Belong2,
+    Belong3,
+    Belong4,
+    Belong5,
+    Belong6,
+    Belong7,
+    Select1,
+    Select2,
+    Select3,
+    Select4,
+    Select5,
+    SlotNum,
+}
+#endregion
+
+// 스킬.
+#region
+public enum SkillType
+{
+    None,
+    EssentialSkill,
+    ConnectionSkill,
+    ActiveSkill,
+    PassiveSkill,
+    Max,
+}
+
+public enum TargetType
+{
+    EnemyTarget,
+    OurTeamTarget,
+    SelfTarget,
+    Max,
+}
+
+public enum SkillActionType
+{
+    NormalAttack,
+    RangeAttack,
+    MagicAttack,
+    Heal,
+    Max,
+}
+
+public enum BuffType
+{
+    None,
+    AddStatBuff,
+    AddPercentStatBuff,
+    AccumStatBuff,
+    AccumPercentStatBuff,
+    AccumStatByMessageBuff,
+    AccumPercentStatByMessageBuff,
+    AddBuffByMessageBuff,
+    AddBuffAroundUnitByMessageBuff,
+    AddHpByMessageBuff,
+    AddMpByMessageBuff,
+    AddTargetStatByMessageBuff,
+    InstanceHpTargetStatBuff,
+    InstanceMpTargetStatBuff,
+    AddStackBuff,
+    DamageReflectionBuff,
+    EssenceBuff,
+    UseEssenceBuff,
+    FixDamageBuff,
+    GiveDamageBuff,
+    PassiveStatBuff,
+    ProvocationBuff,
+    SleepBuff,
+    TimeBombBuff,
+    Max,
+}
+
+public enum BuffTargetIndex
+{
+    None,
+    Self,
+    Target,
+    OurTeam,
+    EnemyTeam,
+    Max,
+}
+
+public enum TileSizeIndex
+{
+    Rhomboidal,
+    Square,
+    Line,
+    Max,
+}
+
+public enum UseEssenceIndex
+{
+    None,
+    Fire,
+    Water,
+    Wind,
+    Max,
+}
+
+public enum DirectionIndex
+{
+    None,
+    Effect,
+    Sound,
+    Event,
+    LTrail,
+    RTrail,
+}
+
+public enum EffectAttachIndex
+{
+    None,
+    Attacker,
+    AttackerAttach,
+    Defender,
+    DefenderAttach,
+    Weapon,
+    WeaponAttach,
+}
+#endregion
+
+// 아이템.
+#region
+public enum ItemType
+{
+    None,
+    Goods,
+    SoulStone,
+    SkillBook,
+    EnhanceRune,
+    Ticket,
+}
+
+public enum ItemDropType
+{
+    None,
+    Grade1,
+    Grade2,
+    Grade3,
+}
+
+public enum ItemActionType
+{
+    None,
+    VipTicket,
+}
+
+public enum ItemGrade
+{
+    None,
+    Normal,
+    High,
+    Highest,
+}
+
+// 룬 능력치. 스탯과 같은 이름을 쓴다.
+public enum EnhanceStatusIndex
+{
+    None,
+    MaxHealthPoint,
+    MaxManaPoint,
+    PhysicalAttack,
+    MagicalAttack,
+    PhysicalDefence,
+    MagicalDefence,
+    Critical,
+    CriticalDamage,
+    AddDamage,
+    ReduceDamage,
+    Block,
+    Evade,
+    MovePoint,
+    TurnSpeed,
+    Max,
+}
+
+public enum ShopCategory
+{
+    None,
+    Gold,
+    Soul,
+    Crystal,
+    Item,
+    Package,
+    Event,
+    Special,
+}
+#endregion
+
+// 스테이지, 퀘스트, 업적.
+#region
+public enum StageType
+{
+    None,
+    Story,
+    CleanupMyst,
+    Masu,
+    Training,
+}
+
+public enum StageDifficult
+{
+    Normal,
+    Normal2,
+    Hard,
+    Hard2,
+    Hell,
+}
+
+public enum QuestType
+{
+    None,
+    Main,
+    Story,
+    Daily,
+}
+
+public enum AchiveIndex
+{
+    None,
+    TutorialClear,
+    StageClear,
+    Max,
+}
+
+public enum GameEndConditionType
+{
+    None,
+}
+
+public enum InputBoxIndex
+{
+    None,
+}
+
+public enum DialogSelectIndex
+{
+    None,
+}
+
+public enum BattleSpeed
+{
+    Normal,
+    Fast,
+}
+
+public enum MapTerrain
+{
+    None,
+    Brick01,
+    Brick02,
+    Grass01,
+    Sand01,
+    Water01,
+}
+#endregion
+
+// 게임 이벤트 메시지.
+public enum ActionEventMessage
+{
+    None,
+    AddTeamMate,
+    AllEnemyTeamDead,
+    AllPlayerTeamDead,
+    ChangeDay,
+    ChatSkip,
+    ClickButton,
+    ClickMessageOKButton,
+    ClickTile,
+    CompleteArbeit,
+    CompleteInputPanel,
+    CompleteQuest,
+    CompleteStage,
+    DeadEnd,
+    EndBattle,
+    EndChatEffect,
+    EndSelectButton,
+    EndTalkDialog,
+    FailStage,
+    GainItem,
+    Gen,
+    JoinActionEnd,
+    RecieveQuestReward,
+    ReviewEnd,
+    UnitLevelUp,
+    UseItem,
+    Max,
+}
