@@ -426,3 +426,10 @@ public enum ActionEventMessage
     UseItem,
     Max,
 }
+
+// 팀원 화면의 하위 패널이 쓰는 델리게이트.
+public delegate bool DelegateIsPlayer();
+public delegate void DelegateEnhanceExit();
+public delegate void DelegateEvolutionExit();
+public delegate void DelegateRebirthExit();
+public delegate void DelegateSkillExit();

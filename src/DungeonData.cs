@@ -492,7 +492,7 @@ public class DungeonData
 	{
 		if(checkCondition)
 		{
-			if(ChanceManager.Instance.m_difficult < EDifficult.Normal2)
+			if(ChanceManager.Instance.m_difficult < StageDifficult.Normal2)
 				return;
 			if(UserInfo.Instance.playerData.maxPlayerLevel < 41)
 				return;

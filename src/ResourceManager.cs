@@ -50,6 +50,13 @@ public class ResourceManager : MonoBehaviour
         return Instantiate(prefab);
     }
 
+    // 문자열 테이블의 글에 인자를 넣어 확인 창을 띄운다.
+    public void OpenMessageBoxArgumentByTextScript(string textIndex, params object[] args)
+    {
+        GameObject messageBox = ClonePrefab("MessageBoxOK");
+        messageBox.GetComponent<MessageBoxOK>().SetExplain(string.Format(ScriptManager.Instance.GetText(textIndex), args));
+    }
+
     public GameObject ClonePrefab(string name, Vector3 pos)
     {
         GameObject obj = ClonePrefab(name);

@@ -73,8 +73,110 @@ public static class Util
         ItemScript script = ScriptManager.Instance.GetItemScriptByIndexName(name);
         return script != null ? script._itemIndex : 0;
     }
+
+    public static int ChangeFromQuestNameToQuestIndex(string name)
+    {
+        QuestScript script = ScriptManager.Instance.GetQuestScriptByIndexName(name);
+        return script != null ? script._questIndex : 0;
+    }
+
+    public static int ChangeFromStageNameToStageIndex(string name)
+    {
+        StageScript script = ScriptManager.Instance.GetStageScriptByIndexName(name);
+        return script != null ? script._stageIndex : 0;
+    }
     #endregion
     // 이름을 인덱스로.
+
+    // 숫자.
+    #region
+    // 올림.
+    public static int Upper(float value)
+    {
+        return (int)Math.Ceiling(value);
+    }
+
+    // 내림.
+    public static int Lower(float value)
+    {
+        return (int)Math.Floor(value);
+    }
+
+    /// <summary>
+    /// An int between min and max, both included.
+    /// </summary>
+    public static int GetRandomIntValue(int min, int max)
+    {
+        return UnityEngine.Random.Range(min, max + 1);
+    }
+
+    /// <summary>
+    /// True with the given chance in percent, e.g. 5.0f succeeds about once in twenty calls.
+    /// </summary>
+    public static bool IsSuccessChance(float percent)
+    {
+        return UnityEngine.Random.Range(0f, 100f) < percent;
+    }
+    #endregion
+    // 숫자.
+
+    // 능력치.
+    #region
+    /// <summary>
+    /// The unit's stats at its level and grade from the balance table. The battle unit (first
+    /// argument) is not read; every caller here passes null.
+    /// </summary>
+    public static UnitStatus CalcStatus(MonoBehaviour unit, TeamIndex teamIndex, int unitIndex, int level, int grade)
+    {
+        UnitStatus status = new UnitStatus();
+        status._unitScript = ScriptManager.Instance.GetUnitScript(unitIndex);
+        status.SetStatusData(ScriptManager.Instance.GetLevelData(unitIndex, grade).GetLevelData(level));
+        return status;
+    }
+
+    // 같은 이름의 강화 능력치. (이름과 달리 StatusIndex 를 EnhanceStatusIndex 로 바꾼다.)
+    public static EnhanceStatusIndex ChangeEnhanceStatusIndexToStatusIndex(StatusIndex index)
+    {
+        return (EnhanceStatusIndex)Enum.Parse(typeof(EnhanceStatusIndex), index.ToString());
+    }
+
+    // 강화석 아이템: 일반 EnhanceRune1, 고급 EnhanceRune2, 최고급 EnhanceRune3.
+    public static int GetEnhanceRuneItemIndexByGrade(ItemGrade grade)
+    {
+        return ChangeFromItemNameToItemIndex(string.Format("EnhanceRune{0}", (int)grade));
+    }
+
+    // None 과 Max 를 뺀 강화 능력치 하나.
+    public static EnhanceStatusIndex GetRandomEnhanceStatus()
+    {
+        return (EnhanceStatusIndex)UnityEngine.Random.Range((int)EnhanceStatusIndex.MaxHealthPoint, (int)EnhanceStatusIndex.Max);
+    }
+    #endregion
+    // 능력치.
+
+    // 레벨 상한: 등급마다 10, 1등급이 20.
+    public static int GetMaxLevel(UnitSaveData saveData)
+    {
+        return saveData.grade * 10 + 10;
+    }
+
+    // 유닛 종류 아이콘의 스프라이트 이름.
+    public static string GetTypeSpriteName(UnitType unitType)
+    {
+        return string.Format("Type_{0}", unitType);
+    }
+
+    /// <summary>
+    /// True when the text's placeholders do not match the number of arguments, e.g. "{0} / {1}"
+    /// with one argument.
+    /// </summary>
+    public static bool CheckStringArgument(string text, int numArgument)
+    {
+        int numPlaceholder = 0;
+        while (text.Contains("{" + numPlaceholder + "}"))
+            ++numPlaceholder;
+        return numPlaceholder != numArgument;
+    }
 
     // 스탯 이름.
     public static string StatusIndexToString(StatusIndex index)

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// The town. Its first start after the login menus sets up the saved state; the town's panels hang
+/// from here.
+/// </summary>
+public class TownScene : MonoBehaviour
+{
+    static TownScene instance;
+    public static TownScene Instance
+    {
+        get { return instance; }
+    }
+
+    public TeammatePanel m_teamManager;
+    public TeammateInfoPanel m_infoPanel;
+    public RebirthPanel m_rebirthPanel;
+    public EvolutionPanel m_evolutionPanel;
+    public EnhancePanel m_enhancePanel;
+    public SkillPanel m_skillPanel;
+    public SkillLearnPanel m_skillLearnPanel;
+    public InputPanel m_inputPanel;
+    public RewardPanel m_rewardPanel;
+    public MasuPanel m_masuPanel;
+    public GameObject m_newQuestMark;
+
+    public void Awake()
+    {
+        instance = this;
+
+        // 저장 데이터는 마을에 처음 들어올 때 한 번 읽는다. 전투에서 돌아올 때는 이미 읽혀 있다.
+        if (!UserInfo.Instance.IsSyncSaveData())
+            UserInfo.Instance.FirstSettingAfterPlay();
+    }
+
+    // 아직 확인하지 않은 진행 중 퀘스트가 있으면 새 퀘스트 표시를 켠다.
+    public void CheckNewQuest()
+    {
+        bool newQuest = false;
+        foreach (QuestBase quest in QuestManager.Instance.excuteQuestList.Values)
+        {
+            if (!quest.confirm)
+                newQuest = true;
+        }
+
+        if (m_newQuestMark)
+            m_newQuestMark.SetActive(newQuest);
+    }
+}
