@@ -80,7 +80,7 @@ public class AchivementData
 			Util.DeleteBinaryFormat( string.Format( "Achive{0}",index.ToString() ) );		
 		}		
 		Util.DeleteBinaryFormat( "MeetMasu" );		
-		Util.DeleteBinaryFormat("SettingAcquireItem");
+		Util.DeleteBinaryFormat("AcquireItemSetting");
 		// The list is read before its entries are deleted; the "AcquireItemList" key itself is not
 		// deleted here, so later AddAcquireItem calls append to the existing list.
 		List<int> list = LoadAcquireItemList();

@@ -10,6 +10,9 @@ public class ActionPointTimer : TimerObject
 
     public override void UpdateOneSecond()
     {
+        if (!UserInfo.Instance.IsSyncSaveData())
+            return;
+
         if (UserInfo.Instance.playerData.IsMaxActionPoint())
         {
             m_isFull = true;

@@ -111,7 +111,7 @@ public class PlayerData
                 case "Language":
                     // Enum.Parse and the int and bool Parse calls throw on text that does not
                     // match, which stops the rest of the attributes from being applied.
-                    ScriptManager.Instance.languageIndex = (LanguageIndex)System.Enum.Parse(typeof(LanguageIndex), attribute.Value);
+                    ScriptManager.Instance.SaveLanguageData((LanguageIndex)System.Enum.Parse(typeof(LanguageIndex), attribute.Value));
                     break;
 
                 case "Name":
@@ -242,6 +242,8 @@ public class PlayerData
                 default: Debug.LogError("No Name!!!"); break;
             }
         }
+
+        SavePlayerData(m_saveData);
     }
 
 

@@ -332,10 +332,8 @@ public class StageData {
             }
             return itr.Current.Value._stageIndex;
         }
-        // Reached only when no stage has random enabled with the first difficulty's reward taken;
-        // the enumerator has then run past the end, so this reads whatever Current holds after
-        // MoveNext returned false rather than a found entry.
-        return itr.Current.Value._stageIndex;
+        // No stage has random enabled with the first difficulty's reward taken.
+        return 0;
     }
 
     public CompleteStageSaveData GetCompleteStageInfo(int stageIndex) {

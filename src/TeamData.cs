@@ -26,15 +26,14 @@ public class TeamData
 		for(int i = 0; i < unitList.Count; ++i)
 		{
 
+			// This upgrades a stored max grade of 4 to 5 for units whose script max is 3. It runs
+			// before the skill check loads the copy that is kept.
+			CheckTeamData(unitList[i]);
 			// The skill check returns the stored data after fixing its skill slots. It also skips
 			// indices that have no saved unit.
 			UnitSaveData tempSaveData = CheckChangeSkillData(unitList[i]);
 			if(tempSaveData == null)
 				continue;
-			// This upgrades a stored max grade of 4 to 5 for units whose script max is 3. It runs
-			// after the skill check has loaded its own copy, so the copy added below may still
-			// hold the old max grade.
-			CheckTeamData(unitList[i]);
 			m_unitList.Add(unitList[i], tempSaveData);
 		}
 
@@ -1772,12 +1771,11 @@ public class TeamData
 					limitMax = script._max * 2 * pair1.Value._enhanceNum;
 					limitMin = script._min * 2 * pair1.Value._enhanceNum;
 					
-					// The comparisons here are greater-or-equal, unlike the other two passes.
-					if(pair1.Value._value >= limitMin + ((limitMax - limitMin) * 0.49f))
+					if(pair1.Value._value <= limitMin + ((limitMax - limitMin) * 0.49f))
 					{
 						tempData._itemGrade = ItemGrade.Normal;
 					}
-					else if(pair1.Value._value >= limitMin + ((limitMax - limitMin) * 0.84f))
+					else if(pair1.Value._value <= limitMin + ((limitMax - limitMin) * 0.84f))
 					{
 						tempData._itemGrade = ItemGrade.High;
 					}
@@ -1879,10 +1877,12 @@ public class TeamData
 				enhanceStatusInfo[skill._index]._value += skill._value;
 			}
 
-			// The method returns from the whole loop at the first unit with no TurnSpeed upgrade.
-			// In that case the completion flag at the end is not saved.
+			// A unit with no TurnSpeed upgrade is skipped, and the pass goes on with the next one.
 			if(!enhanceStatusInfo.ContainsKey(StatusIndex.TurnSpeed))
-				return;
+			{
+				enhanceStatusInfo.Clear();
+				continue;
+			}
 			
 			EnhanceRuneSaveData tempData = new EnhanceRuneSaveData();
 			tempData._mainStatus[0] = new EnhanceRuneStatusData();
@@ -1980,8 +1980,6 @@ public class TeamData
 			enhanceStatusInfo.Clear();
 		}
 		
-		// Reached only when every unit in m_unitList had a TurnSpeed upgrade, or the list was
-		// empty.
 		SaveCompleteTransTurnSpeedEnhance2();
 	}
 }
