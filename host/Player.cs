@@ -2,6 +2,7 @@
 // would, then runs a frame; "show" prints the active objects with their label text, sprite names and
 // values. Tests drive the game through this class too.
 using System;
+using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -70,11 +71,29 @@ public class Player
         return true;
     }
 
+    // A name that several siblings share takes "#n" for the n-th of them (from 1): "List/Row#2".
     public GameObject Find(string path)
     {
-        GameObject found = EngineLoop.FindPath(EngineLoop.Roots, path);
-        if (found == null)
-            throw new ArgumentException("no object " + path);
+        GameObject found = null;
+        foreach (string part in path.Split('/'))
+        {
+            int hash = part.LastIndexOf('#');
+            string name = hash > 0 ? part.Substring(0, hash) : part;
+            int count = hash > 0 ? int.Parse(part.Substring(hash + 1)) : 1;
+            IEnumerable nodes = found == null ? EngineLoop.Roots : (IEnumerable)found.transform;
+            found = null;
+            foreach (object node in nodes)
+            {
+                GameObject go = node is Transform t ? t.gameObject : (GameObject)node;
+                if (go.name == name && --count == 0)
+                {
+                    found = go;
+                    break;
+                }
+            }
+            if (found == null)
+                throw new ArgumentException("no object " + path);
+        }
         return found;
     }
 

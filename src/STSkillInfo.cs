@@ -19,6 +19,7 @@ public class STSkillInfo : FFMonoBehaviour
 	public UIPopupList m_skillActionTypeList;
 
 	public CustomLabel	m_skillDirectionLabel;
+	public CustomLabel	m_connectionSkillLabel;
 
 	public UIToggle		m_noDuplicateToggle;
 	public UIToggle		m_noPurificationToggle;
@@ -132,6 +133,7 @@ public class STSkillInfo : FFMonoBehaviour
 		m_skillActionTypeList.value = string.Format("{0}", data._skillActionType);
 
 		m_skillDirectionLabel.SetText( data._skillIndexName );
+		m_connectionSkillLabel.SetTextArgument( "연결스킬 : {0}", data._connectionSkill );
 
 		m_noDuplicateToggle.value = data._noDuplicate;
 		m_noPurificationToggle.value = data._noPurification;
@@ -173,6 +175,7 @@ public class STSkillInfo : FFMonoBehaviour
 		m_skillActionTypeList.value = string.Format("None");
 		
 		m_skillDirectionLabel.SetText( string.Empty );
+		m_connectionSkillLabel.SetText( "연결스킬 :" );
 		
 		m_noDuplicateToggle.value = false;
 		m_noPurificationToggle.value = false;
@@ -320,7 +323,13 @@ public class STSkillInfo : FFMonoBehaviour
 		SkillToolScene.Instance.m_connectionSkillPanel.OpenPanel();
 	}
 
+	/// <summary>
+	/// skillName is the IndexName of the skill picked in ConnectionSkillPanel; it becomes the shown
+	/// skill's connection skill.
+	/// </summary>
 	public void SelectConnectionSkill(string skillName)
 	{
+		SkillToolScene.Instance.GetCurrSkillData()._connectionSkill = skillName;
+		m_connectionSkillLabel.SetTextArgument( "연결스킬 : {0}", skillName );
 	}
 }

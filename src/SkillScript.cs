@@ -18,6 +18,16 @@ public class SkillScript
 	public bool _overlap;
 	public bool _goodBuff;
 	public bool _noAdditional;
+	// 연결 스킬(IndexName).
+	public string _connectionSkill;
+
+	/// <summary>
+	/// The number of levels a skill has, the length of _skillLevelData.
+	/// </summary>
+	public static int maxLevel
+	{
+		get { return 5; }
+	}
 
 	/// <summary>
 	/// The level count is fixed at five. The elements stay null until Reset fills them.
@@ -44,6 +54,7 @@ public class SkillScript
 		_overlap = false;
 		_goodBuff = false;
 		_noAdditional = false;
+		_connectionSkill = string.Empty;
 
 		// Every level gets a fresh object, so no list or data is shared between levels or between
 		// skills.
@@ -77,6 +88,7 @@ public class SkillScript
 		_overlap			= data._overlap;
 		_goodBuff			= data._goodBuff;
 		_noAdditional		= data._noAdditional;
+		_connectionSkill	= data._connectionSkill;
 
 		for (int i = 0; i < _skillLevelData.Length; i++)
 		{
@@ -168,6 +180,9 @@ public class SkillScript
 					break;
 				case "NoAdditional":
 					data._noAdditional = bool.Parse(attribute.Value);
+					break;
+				case "ConnectionSkill":
+					data._connectionSkill = attribute.Value;
 					break;
 				default:
 					// An unknown attribute is only logged, so a misspelt attribute name leaves its

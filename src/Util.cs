@@ -183,4 +183,35 @@ public static class Util
     {
         return ScriptManager.Instance.GetText(index.ToString());
     }
+
+    // UI 그리드.
+    #region
+    /// <summary>
+    /// Puts the object under the grid at the grid's scale; the grid lays it out when repositioned.
+    /// </summary>
+    public static void AddGridChild(GameObject obj, UIGrid grid)
+    {
+        obj.transform.parent = grid.transform;
+        obj.transform.localPosition = Vector3.zero;
+        obj.transform.localScale = Vector3.one;
+    }
+
+    /// <summary>
+    /// Destroys the grid's children and detaches them at once, so the grid is empty before the
+    /// end of the frame.
+    /// </summary>
+    public static void RemoveGridChild(UIGrid grid)
+    {
+        foreach (Transform child in grid.transform)
+            GameObject.Destroy(child.gameObject);
+        grid.transform.DetachChildren();
+    }
+
+    // 드래그 패널을 처음 위치로 되돌린다.
+    public static void ResetDragPanelPosition(UIPanel panel)
+    {
+        panel.transform.localPosition = Vector3.zero;
+    }
+    #endregion
+    // UI 그리드.
 }
