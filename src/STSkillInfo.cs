@@ -307,6 +307,8 @@ public class STSkillInfo : FFMonoBehaviour
 		{
 			return;
 		}
+		// The form goes into the skill first, so the rebuild below keeps its unsaved edits.
+		SetData( ref skillScript, m_level );
 		// Indexes shift after RemoveAt, so all rows are rebuilt to renumber them.
 		skillScript._skillLevelData[m_level-1]._buffList.RemoveAt( arrayIndex );
 

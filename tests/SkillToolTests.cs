@@ -122,4 +122,15 @@ public class SkillToolTests : GameTest
         Play("click SkillTool/Save");
         Assert.Equal(saved, File.ReadAllText(SkillFile));
     }
+
+    [Fact]
+    public void RemovingABuffKeepsTheUnsavedEditsOfTheForm()
+    {
+        Play("pick " + Info + "BuffMessage Gen", "click " + Info + "AddBuff", "type " + Info + "LevelData/UseMana 99",
+            "type " + Row + "#1/AddStat/Value 12", "click " + Row + "#2/Remove");
+
+        Assert.Contains("UseMana input=\"99\"", m_player.Show(Info + "LevelData"));
+        Assert.Contains("Value input=\"12\"", m_player.Show(Info + "BuffList"));
+        Assert.Single(Skill("ShieldWall")._skillLevelData[0]._buffList);
+    }
 }
