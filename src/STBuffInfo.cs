@@ -70,11 +70,8 @@ public class STBuffInfo : FFMonoBehaviour
 
 	public void SetData(ref BuffData currData)
 	{
-		// Reset clears the buff first, so any field the active panel does not write keeps its
-		// default.
-		currData.Reset();
-
-		// An empty turn count leaves the value from Reset; non-numeric text throws.
+		// Fields the active panel does not write keep their stored values.
+		// An empty turn count leaves the stored value; non-numeric text throws.
 		if (m_keepTurnInput.value != null && m_keepTurnInput.value != string.Empty)
 		{
 			currData._keepTurn = int.Parse( m_keepTurnInput.value );

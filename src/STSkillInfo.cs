@@ -97,13 +97,14 @@ public class STSkillInfo : FFMonoBehaviour
 		m_skillLevelInfo.SetData( ref currData._skillLevelData[level-1] );
 
 		// The level's buff list is rebuilt from the grid rows in order, so the row order becomes
-		// the saved order.
+		// the saved order. Row i shows buff i and starts from it, so fields no panel covers are
+		// kept.
+		BuffData[] storedList = currData._skillLevelData[level-1]._buffList.ToArray();
 		currData._skillLevelData[level-1]._buffList.Clear();
 		// buffList
 		for (int i = 0; i < m_buffListGrid.transform.childCount; ++i)
 		{
-			BuffData buffData = new BuffData();
-			buffData.Reset();
+			BuffData buffData = storedList[i];
 
 			GameObject buffObj = m_buffListGrid.transform.GetChild( i ).gameObject;
 			STBuffInfo buffInfo = buffObj.GetComponent<STBuffInfo>();

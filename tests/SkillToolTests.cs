@@ -133,4 +133,16 @@ public class SkillToolTests : GameTest
         Assert.Contains("Value input=\"12\"", m_player.Show(Info + "BuffList"));
         Assert.Single(Skill("ShieldWall")._skillLevelData[0]._buffList);
     }
+
+    [Fact]
+    public void FieldsThatNoBuffPanelCoversSurviveASave()
+    {
+        File.WriteAllText(SkillFile, File.ReadAllText(SkillFile).Replace("Value=\"10\" KeepTurn", "Value=\"10\" MaxValue=\"9\" KeepTurn"));
+        Play("type " + Row + "/AddStat/Value 11", "click SkillTool/Save");
+
+        Restart("SkillToolScene");
+        BuffData buff = Skill("ShieldWall")._skillLevelData[0]._buffList[0];
+        Assert.Equal(11f, buff._value);
+        Assert.Equal(9f, buff._maxValue);
+    }
 }
