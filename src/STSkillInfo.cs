@@ -173,7 +173,7 @@ public class STSkillInfo : FFMonoBehaviour
 		
 		m_skillLevelList.value = string.Format("{0}", 1);
 		m_skillTargetTypeList.value = string.Format("EnemyTarget");
-		m_skillActionTypeList.value = string.Format("None");
+		m_skillActionTypeList.value = string.Format("NormalAttack");
 		
 		m_skillDirectionLabel.SetText( string.Empty );
 		m_connectionSkillLabel.SetText( "연결스킬 :" );

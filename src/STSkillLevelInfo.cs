@@ -210,14 +210,12 @@ public class STSkillLevelInfo : FFMonoBehaviour
 		m_coolTimeInput.value = "0";
 		m_useManaInput.value = "0";
 		
-		m_skillValue1Input.value = "0";
-		
 		m_PAInput.value = "0";
 		m_MAInput.value = "0";
 		
 		m_attackerStatusToggle.value = false;
 		m_applyStatusList.value = "None";
-		// _connectionTurn's input is not reset here, so it keeps its last text.
+		m_connectionTurnInput.value = "0";
 		m_applyStatusValueInput.value = "0";
 		
 		m_useEssenceToggle.value = false;

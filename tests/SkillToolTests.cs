@@ -145,4 +145,15 @@ public class SkillToolTests : GameTest
         Assert.Equal(11f, buff._value);
         Assert.Equal(9f, buff._maxValue);
     }
+
+    [Fact]
+    public void AClearedFormShowsConnectionTurnZeroAndAnActionTypeThatExists()
+    {
+        m_player.Start("SkillToolScene");
+        Assert.Equal("ConnectionTurn input=\"0\"\n", m_player.Show(Info + "LevelData/ConnectionTurn"));
+        Assert.Equal("ActionType popup=\"NormalAttack\" of 4\n", m_player.Show(Info + "ActionType"));
+
+        Play("pick SkillTool/SkillList ChainStrike", "pick SkillTool/SkillList");
+        Assert.Equal("ConnectionTurn input=\"0\"\n", m_player.Show(Info + "LevelData/ConnectionTurn"));
+    }
 }
