@@ -104,7 +104,7 @@ public class Player
         GameObject go = Find(path);
         if (!go.activeInHierarchy)
             throw new ArgumentException(path + " is not active");
-        if (IsUi(go))
+        if (EngineLoop.IsUi(go))
         {
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -120,16 +120,6 @@ public class Player
         Physics.pointed = null;
     }
 
-    static bool IsUi(GameObject go)
-    {
-        for (Transform t = go.transform; t != null; t = t.parent)
-        {
-            if (t.GetComponent<UIRoot>() != null)
-                return true;
-        }
-        return false;
-    }
-
     static void Pick(GameObject go, string value)
     {
         if (go.GetComponent<UIPopupList>() is UIPopupList popup && popup)
@@ -138,8 +128,10 @@ public class Player
             slider.value = float.Parse(value, CultureInfo.InvariantCulture);
         else if (go.GetComponent<UIToggle>() is UIToggle toggle && toggle)
             toggle.value = bool.Parse(value);
+        else if (go.GetComponent<Renderer>() is Renderer renderer && renderer)
+            renderer.material.mainTexture = Resources.Load<Texture>(value);
         else
-            throw new ArgumentException(go.name + " has no popup list, slider or toggle");
+            throw new ArgumentException(go.name + " has no popup list, slider, toggle or renderer");
     }
 
     // The screen: each active object, indented under its parent, with what its widgets show.
@@ -173,6 +165,9 @@ public class Player
                     break;
                 case UITexture texture when texture.enabled && texture.mainTexture != null:
                     builder.Append(" [texture ").Append(texture.mainTexture.name).Append(']');
+                    break;
+                case Renderer renderer when renderer.material.mainTexture != null:
+                    builder.Append(" [texture ").Append(renderer.material.mainTexture.name).Append(']');
                     break;
                 case UIInput input:
                     builder.Append(" input=\"").Append(input.value).Append('"');

@@ -90,9 +90,15 @@ public class UIPanel : MonoBehaviour
     public float alpha { get; set; } = 1f;
 }
 
+// The camera of the UI, which reports itself as the one handling the events.
 public class UICamera : MonoBehaviour
 {
     public static Camera currentCamera;
+
+    void Update()
+    {
+        currentCamera = GetComponent<Camera>();
+    }
 }
 
 public class UIGrid : MonoBehaviour

@@ -66,6 +66,17 @@ namespace UnityEngine
             return null;
         }
 
+        // A UI object lies under a UIRoot; the rest is the world.
+        public static bool IsUi(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                if (t.GetComponent<UIRoot>() != null)
+                    return true;
+            }
+            return false;
+        }
+
         // Message methods: found by name on the class or its bases, private ones too.
         internal static MethodInfo FindMethod(Type type, string methodName, object value)
         {

@@ -2,6 +2,7 @@
 // Assets/Resources by path with any extension. Text gives a TextAsset, a view file a prefab GameObject
 // to Instantiate, and a picture or sound, found or not, a blank placeholder.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;
@@ -13,10 +14,14 @@ namespace UnityEngine
         public string text { get; internal set; }
     }
 
+    // A picture's size is read from its PNG header; other pictures and placeholders are 1 x 1.
     public class Texture : Object
     {
-        public virtual int width { get { return 1; } }
-        public virtual int height { get { return 1; } }
+        internal int m_width = 1;
+        internal int m_height = 1;
+
+        public virtual int width { get { return m_width; } }
+        public virtual int height { get { return m_height; } }
     }
 
     public class Texture2D : Texture
@@ -112,7 +117,18 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(file);
             string extension = Path.GetExtension(file).ToLowerInvariant();
             if (s_pictureExtensions.Contains(extension))
-                return Placeholder(name, type == typeof(Object) ? typeof(Texture) : type);
+            {
+                Object picture = Placeholder(name, type == typeof(Object) ? typeof(Texture) : type);
+                if (picture is Texture texture && extension == ".png")
+                {
+                    byte[] header = new byte[24];
+                    using (FileStream stream = File.OpenRead(file))
+                        stream.ReadExactly(header);
+                    texture.m_width = BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(16));
+                    texture.m_height = BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(20));
+                }
+                return picture;
+            }
             if (s_soundExtensions.Contains(extension))
                 return Placeholder(name, type == typeof(Object) ? typeof(AudioClip) : type);
             string text = File.ReadAllText(file);

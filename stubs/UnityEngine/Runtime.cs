@@ -220,6 +220,8 @@ namespace UnityEngine
     {
         public Vector3 origin;
         public Vector3 direction;
+        // The camera the ray comes from, if any.
+        internal Camera m_camera;
 
         public Ray(Vector3 origin, Vector3 direction)
         {
@@ -236,13 +238,16 @@ namespace UnityEngine
 
     public static class Physics
     {
-        // The object under the host's pointer, if any; every ray hits it.
+        // The object under the host's pointer, if any; every ray hits it, except that the UI (under a
+        // UIRoot) and the world lie apart, so a ray from a camera of the one misses the other.
         public static Collider pointed { get; set; }
 
         public static bool Raycast(Ray ray, out RaycastHit hit)
         {
             hit = new RaycastHit();
             if (!pointed || !pointed.gameObject.activeInHierarchy || !pointed.enabled)
+                return false;
+            if (ray.m_camera && EngineLoop.IsUi(ray.m_camera.gameObject) != EngineLoop.IsUi(pointed.gameObject))
                 return false;
             hit.collider = pointed;
             hit.distance = Vector3.Distance(ray.origin, pointed.transform.position);
@@ -285,7 +290,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray(transform.position, transform.rotation * Vector3.forward);
+            return new Ray(transform.position, transform.rotation * Vector3.forward) { m_camera = this };
         }
 
         public Vector3 ScreenToViewportPoint(Vector3 position)
