@@ -71,7 +71,7 @@ public class BattleMapTool : FFMonoBehaviour
         m_showTileLIst = true;
 
         // Add Object Button List
-        UnityEngine.Object[] objList = Resources.LoadAll("Prefabs/BattlePrefab/Object", typeof(GameObject));
+        UnityEngine.Object[] objList = Resources.LoadAll("Prefab/BattlePrefab/Object", typeof(GameObject));
         foreach (UnityEngine.Object obj in objList)
         {
             GameObject gameObj = (GameObject)obj;
