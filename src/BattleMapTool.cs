@@ -348,9 +348,8 @@ public class BattleMapTool : FFMonoBehaviour
     /// </summary>
     public void RefreshBackgroundTexture()
     {
-        string imageFileName = "Textures/Map/" + m_backgroundName.text;
-        Texture texture = (Texture)Resources.Load(imageFileName, typeof(Texture));
-        m_background.GetComponent<Renderer>().material.mainTexture = texture;
+        // The texture on the plane is fitted as it is; it is not loaded again by its name.
+        Texture texture = m_background.GetComponent<Renderer>().material.mainTexture;
         Vector3 scale = m_background.transform.localScale;
 
         int sizeX = texture.width / 40;
@@ -736,6 +735,12 @@ public class BattleMapTool : FFMonoBehaviour
                 case "GRID":
                 {
                     propertyNode.RemoveAll();
+                    // The game reads gen and way point numbers 0, 1, 2... in order, so numbers freed by
+                    // a delete are closed up before they are written.
+                    PackIndex(m_playerGen, (gen, i) => gen.genIndex = i);
+                    PackIndex(m_npcGen, (gen, i) => gen.genIndex = i);
+                    PackIndex(m_enemyGen, (gen, i) => gen.genIndex = i);
+                    PackIndex(m_wayPoint, (point, i) => point.wayPointIndex = i);
                     element = doc.CreateElement("SIZE");
                     element.SetAttribute("x", string.Format("{0}", m_verticalNum));
                     element.SetAttribute("y", string.Format("{0}", m_horizontalNum));
@@ -846,6 +851,22 @@ public class BattleMapTool : FFMonoBehaviour
            
     }
 
+    // 빈 번호를 없애고 순서대로 다시 번호를 준다.
+    void PackIndex<T>(T[] list, Action<T, int> setIndex) where T : class
+    {
+        int count = 0;
+        for (int i = 0; i < list.Length; i++)
+        {
+            T obj = list[i];
+            if (obj == null)
+                continue;
+
+            list[i] = null;
+            list[count] = obj;
+            setIndex(obj, count++);
+        }
+    }
+
     public BattleMapToolBasicObject GetClickbject() { return m_clickObject; }
 
     public void OpenTilePalette()
@@ -942,9 +963,8 @@ public class BattleMapTool : FFMonoBehaviour
 
         m_tilePopupMenu.Show(false);
 
-        // The cast throws if the selection is something other than a tile, and returns null when
-        // nothing is selected.
-        BattleMapToolTile tile = (BattleMapToolTile)m_clickObject;
+        // Nothing is placed unless a tile is selected.
+        BattleMapToolTile tile = m_clickObject as BattleMapToolTile;
         if (tile == null) return;
 
         GameObject baseObject = ResourceManager.Instance.ClonePrefab(name);
@@ -974,8 +994,7 @@ public class BattleMapTool : FFMonoBehaviour
     }
 
     /// <summary>
-    /// Appends a row at the far X edge and keeps the existing tiles; the size label is not
-    /// refreshed.
+    /// Appends a row at the far X edge and keeps the existing tiles.
     /// </summary>
     public void AddXLine()
     {
@@ -1010,6 +1029,7 @@ public class BattleMapTool : FFMonoBehaviour
         }
 
         m_verticalNum++;
+        m_mapSizeLabel.text = string.Format("Size:{0} X {1}", m_verticalNum, m_horizontalNum);
         m_tileArray = null;
         m_tileArray = newTileArray;
         newTileArray = null;
@@ -1050,6 +1070,7 @@ public class BattleMapTool : FFMonoBehaviour
         }
 
         m_horizontalNum++;
+        m_mapSizeLabel.text = string.Format("Size:{0} X {1}", m_verticalNum, m_horizontalNum);
         m_tileArray = null;
         m_tileArray = newTileArray;
         newTileArray = null;
@@ -1064,6 +1085,9 @@ public class BattleMapTool : FFMonoBehaviour
             return;
 
         BattleMapToolTile tile = (BattleMapToolTile)m_clickObject;       
+        // The map file keeps one gen of a kind on a tile, so a second one is not placed.
+        if (Array.Exists(m_playerGen, gen => gen != null && gen.parentTile == tile))
+            return;
 
         int tileIndex = 0;
         tileIndex = 0;
@@ -1101,6 +1125,8 @@ public class BattleMapTool : FFMonoBehaviour
             return;
 
         BattleMapToolTile tile = (BattleMapToolTile)m_clickObject;
+        if (Array.Exists(m_npcGen, gen => gen != null && gen.parentTile == tile))
+            return;
 
         int tileIndex = 0;
         tileIndex = 0;
@@ -1138,6 +1164,8 @@ public class BattleMapTool : FFMonoBehaviour
             return;
 
         BattleMapToolTile tile = (BattleMapToolTile)m_clickObject;  
+        if (Array.Exists(m_enemyGen, gen => gen != null && gen.parentTile == tile))
+            return;
 
         int tileIndex = 0;
         tileIndex = 0;
@@ -1174,6 +1202,8 @@ public class BattleMapTool : FFMonoBehaviour
             return;
 
         BattleMapToolTile tile = (BattleMapToolTile)m_clickObject;
+        if (Array.Exists(m_wayPoint, point => point != null && point.parentTile == tile))
+            return;
 
         int tileIndex = 0;
         tileIndex = 0;
