@@ -92,7 +92,7 @@ public class SkillToolTests : GameTest
     {
         Play("click " + Info + "ConnectionSkill");
         string panel = m_player.Show("SkillTool/ConnectionSkillPanel");
-        Assert.Contains("ChainStrike\n        Label \"연속 베기\"", panel);
+        Assert.Contains("ChainStrike [Button]\n        Label \"연속 베기\"", panel);
         Assert.Contains("ChainSpell", panel);
         Assert.DoesNotContain("NormalAttack", panel);
         Play("pick SkillTool/ConnectionSkillPanel/SkillType None");
