@@ -106,6 +106,12 @@ public class Player
             throw new ArgumentException(path + " is not active");
         if (EngineLoop.IsUi(go))
         {
+            // NGUI's ray passes a disabled collider by.
+            if (go.GetComponent<Collider>() is Collider collider && collider && !collider.enabled)
+            {
+                Frames(1);
+                return;
+            }
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
@@ -181,7 +187,14 @@ public class Player
                 case UIToggle toggle:
                     builder.Append(" toggle=").Append(toggle.value ? "on" : "off");
                     break;
+                case Collider collider when !collider.enabled:
+                    builder.Append(" (disabled)");
+                    break;
             }
+            // A widget or panel on its way in or out shows how far.
+            float alpha = component is UIWidget widget && widget.enabled ? widget.alpha : component is UIPanel panel ? panel.alpha : 1f;
+            if (alpha < 1f)
+                builder.Append(" alpha=").Append(alpha.ToString("0.##", CultureInfo.InvariantCulture));
         }
         builder.Append('\n');
         foreach (Transform child in node)

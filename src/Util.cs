@@ -214,4 +214,10 @@ public static class Util
     }
     #endregion
     // UI 그리드.
+
+    // 씬의 UI 루트: 먼저 켜진 루트. 로딩 화면이 만드는 루트는 그 뒤에 켜진다.
+    public static UIRoot GetUiRoot()
+    {
+        return UIRoot.list[0];
+    }
 }

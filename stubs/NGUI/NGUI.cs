@@ -83,6 +83,19 @@ public class UIRoot : MonoBehaviour
     public int manualHeight = 720;
     public bool fitWidth;
     public bool fitHeight = true;
+
+    // The roots that are enabled, in the order they were enabled.
+    public static List<UIRoot> list = new List<UIRoot>();
+
+    void OnEnable()
+    {
+        list.Add(this);
+    }
+
+    void OnDisable()
+    {
+        list.Remove(this);
+    }
 }
 
 public class UIPanel : MonoBehaviour
