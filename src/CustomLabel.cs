@@ -18,8 +18,7 @@ public class CustomLabel : MonoBehaviour {
 
 		if(UIControllManager.Instance)
 		{
-			m_addUIManager = true;
-			UIControllManager.Instance.AddLabel(this);
+			m_addUIManager = UIControllManager.Instance.AddLabel(this);
 		}
 
 		// The key text is applied in Awake only if SetText has not already run on this label.
@@ -53,7 +52,7 @@ public class CustomLabel : MonoBehaviour {
 			return ;
 		}
 
-		m_text.text = TextScript.GetText(m_textString);
+		m_text.text = ScriptManager.Instance.GetText(m_textString);
 	}
 
 	public void SetText(string text)
@@ -93,13 +92,16 @@ public class CustomLabel : MonoBehaviour {
 	{
 		string text = ScriptManager.Instance.GetText(m_textString);
 		
-		// This is logging only; formatting goes ahead either way.
+		// Logged; a missing key then leaves the text as it is.
 		if(text == null || text == string.Empty || Util.CheckStringArgument(text, args.Length))
 		{
 			Debug.Log(m_textString);
 			Debug.Log(gameObject.name);
 			Debug.Log(gameObject.transform.parent.name);
 		}
+
+		if(text == null)
+			return ;
 
 		SetText(string.Format(text, args));
 	}

@@ -140,15 +140,15 @@ public class UIControllManager : FFMonoBehaviour {
 			return null;
 		}
 		
-		// -1 asks for the first active and enabled button under the key.
+		// -1 asks for the first active and enabled button under the key; the slots may have gaps.
 		if(sameButtonArrayIndex == -1)
 		{
-			for(int i = 0; i < m_customButtonList[key]._list.Count; ++i)
+			foreach(CustomButton button in m_customButtonList[key]._list.Values)
 			{
-				if(m_customButtonList[key]._list[i].isActiveAndEnabled == false)
+				if(button.isActiveAndEnabled == false)
 					continue ;
 				
-				return m_customButtonList[key]._list[i];
+				return button;
 			}
 		}
 		
@@ -200,19 +200,22 @@ public class UIControllManager : FFMonoBehaviour {
 	}
 
 	/// <summary>
-	/// Label indexes must be unique: after the log, Dictionary.Add throws for a repeated key.
+	/// Label indexes must be unique: a repeated key is logged and not stored. Returns whether the
+	/// label was stored.
 	/// </summary>
-	public void AddLabel(CustomLabel label)
+	public bool AddLabel(CustomLabel label)
 	{
 		if(label.m_labelIndex == string.Empty)
-			return ;
+			return false;
 
 		if(m_customLabelList.ContainsKey(label.m_labelIndex))
 		{
 			Debug.Log(string.Format("AddLabel! 키 중복!!key={0} LabelName = {1}", label.m_labelIndex, label.m_text.text));
+			return false;
 		}
 		
 		m_customLabelList.Add(label.m_labelIndex, label);
+		return true;
 	}
 
 	/// <summary>

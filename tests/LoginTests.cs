@@ -268,4 +268,42 @@ public class LoginTests : GameTest, IDisposable
         m_player.Click("Login/B");
         Assert.Equal("A", m_target.m_calls[m_target.m_calls.Count - 1]);
     }
+
+    [Fact]
+    public void LabelsFallBackToKoreanAndKeepTheirTextForAMissingKey()
+    {
+        StartUi();
+        CustomLabel label = AddButton("A").m_text;
+        label.m_textString = "Start";
+        ScriptManager.Instance.SaveLanguageData(LanguageIndex.Chinese_ch);
+        label.SetTextIndex("Cancel");
+        Assert.Equal("취소", label.GetText());
+        ScriptManager.Instance.SaveLanguageData(LanguageIndex.English);
+        label.Refresh();
+        Assert.Equal("Start", label.GetText());
+        label.SetTextIndex("NoSuchKey");
+        label.m_textString = "NoSuchKey";
+        label.SetTextScriptArgument("x");
+        Assert.Equal("Start", label.GetText());
+        Assert.DoesNotContain("exception", Log);
+    }
+
+    [Fact]
+    public void TheRegistryFindsButtonsAcrossFreedSlotsAndKeepsTheFirstOfTwoLabels()
+    {
+        StartUi();
+        CustomButton[] buttons = { AddButton("G", "G0"), AddButton("G", "G1"), AddButton("G", "G2") };
+        m_player.Frames(1);
+        UnityEngine.Object.Destroy(buttons[1].gameObject);
+        buttons[0].SetActive(false);
+        m_player.Frames(1);
+        Assert.Same(buttons[2], UIControllManager.Instance.GetCustomButton("G", -1));
+
+        CustomLabel first = AddLabel("Dup");
+        CustomLabel second = AddLabel("Dup");
+        UnityEngine.Object.Destroy(second.gameObject);
+        m_player.Frames(1);
+        Assert.Same(first, UIControllManager.Instance.GetCustomLabel("Dup"));
+        Assert.DoesNotContain("exception", Log);
+    }
 }
