@@ -368,9 +368,11 @@ public enum GameEndConditionType
     None,
 }
 
+// 입력창이 받는 값.
 public enum InputBoxIndex
 {
     None,
+    PlayerName,
 }
 
 public enum DialogSelectIndex
@@ -422,6 +424,12 @@ public enum ActionEventMessage
     JoinActionEnd,
     RecieveQuestReward,
     ReviewEnd,
+    // 선택창에서 고른 버튼. EndSelectButton 바로 뒤에 온다.
+    SelectButton1,
+    SelectButton2,
+    SelectButton3,
+    SelectButton4,
+    SelectButton5,
     UnitLevelUp,
     UseItem,
     Max,

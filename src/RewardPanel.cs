@@ -1,10 +1,35 @@
 /// <summary>
-/// Shows the clear reward of a finished quest.
+/// Shows the clear reward of a finished quest; OK hands the reward over and lets the quest go.
 /// </summary>
 public class RewardPanel : GuiPanel
 {
+    public CustomLabel m_questName;
+    public CustomLabel m_reward;
+
+    int m_questIndex;
+    RewardAssets m_rewardAssets;
+
     public void OpenPanel(int questIndex, string questName, RewardAssets reward)
     {
         ShowPanel();
+
+        m_questIndex = questIndex;
+        m_rewardAssets = reward;
+        m_questName.SetText(questName);
+
+        string text = string.Empty;
+        for (int i = 0; i < reward._itemList.Count; ++i)
+            text += string.Format("{0} {1}\n", ScriptManager.Instance.GetItemScript(reward._itemList[i]._itemIndex)._itemName, reward._itemList[i]._num);
+        m_reward.SetText(text.TrimEnd('\n'));
+    }
+
+    // 보상을 받는다.
+    public void RecieveReward()
+    {
+        ClosePanel();
+
+        for (int i = 0; i < m_rewardAssets._itemList.Count; ++i)
+            UserInfo.Instance.invenData.GainItem(m_rewardAssets._itemList[i]._itemIndex, m_rewardAssets._itemList[i]._num);
+        QuestManager.Instance.RemoveQuest(m_questIndex);
     }
 }

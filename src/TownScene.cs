@@ -23,6 +23,10 @@ public class TownScene : MonoBehaviour
     public RewardPanel m_rewardPanel;
     public MasuPanel m_masuPanel;
     public GameObject m_newQuestMark;
+    public JoinPanel m_joinPanel;
+    public ReviewPanel m_reviewPanel;
+    public StageInfoPanel m_stageInfoPanel;
+    public InvenPanel m_invenPanel;
 
     public void Awake()
     {
@@ -45,5 +49,11 @@ public class TownScene : MonoBehaviour
 
         if (m_newQuestMark)
             m_newQuestMark.SetActive(newQuest);
+    }
+
+    // 퀘스트는 마을에서 매 프레임 진행된다.
+    public void Update()
+    {
+        QuestManager.Instance.UpdateFrame();
     }
 }
