@@ -69,6 +69,13 @@ public class AssetsAction : QuestAction
     /// </summary>
     public override void StartAction()
     {
+        // A replay grants nothing again, so it goes straight on.
+        if (QuestManager.Instance.replayQuest)
+        {
+            CompleteAction();
+            return;
+        }
+
         GameObject confirmObj = ResourceManager.Instance.ClonePrefab("MessageBoxOK", Vector3.zero);
         string instMsg = string.Empty;
         // Pieces after the first begin with a space, so with zero gold the text starts with a

@@ -201,10 +201,9 @@ public class ChatAction : QuestAction
             // Chat and Effect wait for their end messages.
             TalkDialog.Instance.SetBackImaage(currInfo._backImage);
             InfoComplete();
+            return;
         }
 
-        // Compares by value against the empty string; a null name, as on background entries, is
-        // not equal to it, so that reaches PlayActionSound.
         if (string.Empty != currInfo._soundName)
         {
             SoundManager.Instance.PlayActionSound(currInfo._soundName);

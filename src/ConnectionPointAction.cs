@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Xml;
 
 /// <summary>
-/// Step that shows how much a unit's affinity rose in an OK message box and completes only once
-/// that box's OK button is clicked.
+/// Step that raises a unit's affinity, shows by how much in an OK message box and completes only
+/// once that box's OK button is clicked.
 /// </summary>
 public class ConnectionPointAction : QuestAction
 {
@@ -48,6 +48,7 @@ public class ConnectionPointAction : QuestAction
 		GameObject messageObjectOK = ResourceManager.Instance.ClonePrefab("MessageBoxOK", Vector3.zero);
 		MessageBoxOK messagePanel = messageObjectOK.GetComponent<MessageBoxOK>();
 		messagePanel.SetExplain(string.Format("{0}의 호감도가 {1}상승 하였습니다.", unitScript._unitName, m_connectionPoint));		
+		UserInfo.Instance.teamData.AddConnectionPoint(m_unitIndex, m_connectionPoint);
 	}
 
 	public override void OccurEventActionMessage(ActionEventMessage msg, params object[] paramList)

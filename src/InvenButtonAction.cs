@@ -52,6 +52,7 @@ public class InvenButtonAction : QuestAction
 	{
         m_complete  = false;
 		m_end		= false;
+		m_buttonIndex	= null;
 
         // Items are lined up in default order first so the grid children match before the search.
         TownScene.Instance.m_invenPanel.LineupDefaultItem();

@@ -21,7 +21,9 @@ public class QuestBase : QuestParent
 		m_eventIndex++;
 		if( m_eventIndex >= m_actionList.Count )
 		{
+			// A finished quest no longer counts as started, also while its reward waits.
 			completeQuest = true;
+			m_start = false;
 				
 			// A replay only clears the replay state; it does not mark completion again or grant
 			// the reward again.

@@ -25,10 +25,13 @@ public class QuestManager : FFMonoBehaviour
 
 	public void UpdateFrame()
 	{
-		// While a replay is running, it takes over every frame and normal quests are paused.
+		// While a replay is running, it takes over every frame and normal quests are paused. A
+		// failed replay is rewound and stopped, so it ends there.
 		if( m_replayQuest != null )
 		{
 			m_replayQuest.UpdateFrame();
+			if( m_replayQuest != null && m_replayQuest.IsStart() == false )
+				ResetReplayQuest();
 			return ;
 		}
 		// At most one quest runs at a time. A direct-process quest starts only if no other quest
@@ -48,6 +51,8 @@ public class QuestManager : FFMonoBehaviour
 			QuestBase questBase = quest.Value;
 			if( processExcute == false && questBase.questScript._directProcess && !questBase.completeQuest )
 			{
+				// Direct-process quests count as confirmed, as they do when loaded.
+				ConfirmQuest( quest.Key );
 				questBase.StartQuest();
 				processExcute = true;
 			}
@@ -67,7 +72,11 @@ public class QuestManager : FFMonoBehaviour
 			m_removeQuest.Clear();
 		}
 
-		// Only one ready quest moves into execution per frame.
+		// Ready quests check their conditions every frame; only one of them moves into execution
+		// per frame.
+		foreach( var quest in m_readyQuestList )
+			quest.Value.UpdateFrame();
+
 		CheckSatisfyCondition();
 
 		ProcessSatisfyQuest();
@@ -299,6 +308,9 @@ public class QuestManager : FFMonoBehaviour
 
 	public void LoadNextQuest(int index)
 	{
+		if( UserInfo.Instance.questData.IsRemoveQuest(index) ) return;
+		if( UserInfo.Instance.questData.IsExcuteQuest(index) ) return;
+
 		var quest = QuestParser.LoadQuest(index);
 		if( quest == null )
 			return ;
@@ -332,11 +344,15 @@ public class QuestManager : FFMonoBehaviour
 	{
 		if( UserInfo.Instance.questData.IsRemoveQuest(questIndex) )
 		{
+			var quest = QuestParser.LoadQuest(questIndex);
+			if( quest == null )
+				return ;
+
 			replayQuest = true;
-			m_replayQuest = QuestParser.LoadQuest(questIndex);
+			m_replayQuest = quest;
 			m_replayQuest.StartQuest();
 		}
-		else
+		else if( m_excuteQuestList.ContainsKey(questIndex) )
 			m_excuteQuestList[questIndex].StartQuest();
 	}
 

@@ -397,15 +397,9 @@ public class TalkDialog : Prefab2D
 		m_endTalk = true;
 	
 		// 퇴장
-		m_characterHideEffect = true;
+		SetCharacterHide();
 		
 		m_imageName = string.Empty;
-
-		// 대화창 관련 정보 초기화
-		if( m_dialogInfo != null )
-		{
-			m_dialogInfo.m_imageName = string.Empty;
-		}
 
 		m_chatLabel.SetText( string.Empty );
 		m_nameLabel.SetText( string.Empty );

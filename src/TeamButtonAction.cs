@@ -43,6 +43,7 @@ public class TeamButtonAction : QuestAction {
 		m_complete = false;
 	
 		m_end = false;
+		m_buttonIndex = null;
 		// Finds the first team list entry whose unit matches and takes its button id and array
 		// index from it.
 		for( int i = 0; i < TownScene.Instance.m_teamManager.m_teamListPanel.m_teamListGrid.transform.childCount; ++i  )
