@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-    static readonly string s_repo = FindRepo();
+    protected static readonly string s_repo = FindRepo();
     readonly string m_work;
     readonly string m_oldDirectory;
     protected readonly StringWriter m_log = new StringWriter();
