@@ -1,5 +1,6 @@
 // The host: plays Unity's part for the game and its tools. It loads a scene view, runs frames at a
-// fixed step and takes the player's input from standard input, one command a line:
+// fixed step and takes the player's input from standard input, one command a line (further scene
+// names on the command line are loaded after the first, e.g. LoginScene TownScene):
 //   click <path> | type <path> <text> | pick <path> <value> | key <KeyCode> | wait <seconds> | show [path] | quit
 using System;
 using System.Globalization;
@@ -17,6 +18,12 @@ public static class Program
 
         Player player = new Player();
         player.Start(scene);
+        // Further scenes follow in turn, each loaded as the game loads the next one.
+        for (int i = 1; i < args.Length; i++)
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(args[i]);
+            player.Frames(1);
+        }
         string line;
         while ((line = Console.ReadLine()) != null)
         {

@@ -51,11 +51,15 @@ public enum UnitCategory1
     Building,
 }
 
+// 유닛의 인공지능. 잠자다(Sleep) 순찰하거나(Patrol) 지켜보다(Sight) 적을 보면 경계(Alert), 다 같이 진격(March).
 public enum AiType
 {
     None,
-    Aggressive,
-    Defensive,
+    Alert,
+    March,
+    Sight,
+    Patrol,
+    Sleep,
 }
 
 public enum UnitImageIndex
@@ -363,9 +367,12 @@ public enum AchiveIndex
     Max,
 }
 
+// 전투 승패 조건: 정해진 유닛이 죽는다, 정해진 턴이 지난다.
 public enum GameEndConditionType
 {
     None,
+    DeadUnit,
+    TurnOver,
 }
 
 public enum InputBoxIndex
@@ -433,3 +440,6 @@ public delegate void DelegateEnhanceExit();
 public delegate void DelegateEvolutionExit();
 public delegate void DelegateRebirthExit();
 public delegate void DelegateSkillExit();
+
+// 전투의 배치 아이콘에서 유닛을 고를 때.
+public delegate void DelegateUnitSelect(int unitIndex);

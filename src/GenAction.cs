@@ -111,7 +111,7 @@ public class GenAction : QuestAction
             }
 
             // Only Player-team units may be manually controlled; all others are forced to auto.
-            if (genInfo._teamIndex != TeamIndex.Player)
+            if (genInfo._teamIndex != TeamIndex.PLAYER)
             {
                 genInfo._auto = true;
             }

@@ -75,9 +75,9 @@ public class ObjectManager : FFMonoBehaviour {
 		int index = info._unitIndex;
 
 		// 타입이 지정되어 있으면? 그중에 하나를 뽑는다.
-		if(info._unitcategory1 != UnitCategory.None || 
-		   info._unitcategory2 != UnitCategory.None || 
-		   info._unitcategory3 != UnitCategory.None) {
+		if(info._unitcategory1 != UnitCategory1.None || 
+		   info._unitcategory2 != UnitCategory1.None || 
+		   info._unitcategory3 != UnitCategory1.None) {
 
 			List<UnitScript> scriptList = null;
 
@@ -131,7 +131,7 @@ public class ObjectManager : FFMonoBehaviour {
 		unit.id = this.idGenerate;
 		m_unitList.Add(unit);
 
-		if(changeAiType != AiType.NONE) {
+		if(changeAiType != AiType.None) {
 			unit.ChangeAI(changeAiType);
 		}
 

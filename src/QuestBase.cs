@@ -48,24 +48,6 @@ public class QuestBase : QuestParent
 		m_currAction.StartAction();
 	}
 
-	/// <summary>
-	/// Before the quest starts, messages go to its start conditions; after that, only the current
-	/// action gets them.
-	/// </summary>
-	public void OccurEventActionMessage(ActionEventMessage msg, params object [] paramList)
-	{
-		if( completeQuest ) return;
-		if( !m_start )
-		{
-			for( int i = 0; i < m_activeConditionList.Count; ++i )
-				m_activeConditionList[i].OccurEventActionMessage( msg, paramList);
-		}
-		else
-		{
-			m_currAction.OccurEventActionMessage(msg, paramList);
-		}
-	}
-
 	public void SetQuestInfo(QuestScript questScript)
 	{
 		m_questScript = questScript;

@@ -141,6 +141,31 @@ public class QuestParent
 		return true;
 	}
 
+	/// <summary>
+	/// Before the quest starts, messages go to its start conditions; after that, only the current
+	/// action gets them.
+	/// </summary>
+	public void OccurEventActionMessage(ActionEventMessage msg, params object [] paramList)
+	{
+		if( completeQuest ) return;
+		if( !m_start )
+		{
+			for( int i = 0; i < m_activeConditionList.Count; ++i )
+				m_activeConditionList[i].OccurEventActionMessage( msg, paramList);
+		}
+		else
+		{
+			m_currAction.OccurEventActionMessage(msg, paramList);
+		}
+	}
+
+	// 전투의 턴 진행을 지금 액션이 막고 있는가. 시작 전이나 끝난 뒤에는 막지 않는다.
+	public bool IsStopProcessByQuest()
+	{
+		if( !m_start || completeQuest ) return false;
+		return m_currAction.IsStopProcessByQuest();
+	}
+
 	public bool IsEnableButtonClick()
 	{
 		if(null == m_currAction) return false;

@@ -33,6 +33,18 @@ public class TownScene : MonoBehaviour
             UserInfo.Instance.FirstSettingAfterPlay();
     }
 
+    // 전투로: 첫 스토리 스테이지부터 깬 스테이지는 다음 스테이지로 넘어가, 아직 깨지 않은 스테이지에 들어간다.
+    public void EnterStage()
+    {
+        StageScript stage = ScriptManager.Instance.GetStageListByType(StageType.Story)[0];
+        while (UserInfo.Instance.stageData.IsCompleteStage(stage._stageIndex) && stage._nextStageIndex != 0)
+            stage = ScriptManager.Instance.GetStageScript(stage._nextStageIndex);
+
+        LinkStageAction linkStage = new LinkStageAction();
+        linkStage.SetStageIndex(stage._stageIndex);
+        linkStage.StartAction();
+    }
+
     // 아직 확인하지 않은 진행 중 퀘스트가 있으면 새 퀘스트 표시를 켠다.
     public void CheckNewQuest()
     {

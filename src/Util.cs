@@ -154,6 +154,55 @@ public static class Util
     #endregion
     // 능력치.
 
+    // 전투.
+    #region
+    // 플레이어 편: PLAYER 와 NPC.
+    public static bool IsPlayerTeam(TeamIndex teamIndex)
+    {
+        return teamIndex == TeamIndex.PLAYER || teamIndex == TeamIndex.NPC;
+    }
+
+    // 적 편: ENEMY 와 ENEMYNPC.
+    public static bool IsEnemyTeam(TeamIndex teamIndex)
+    {
+        return teamIndex == TeamIndex.ENEMY || teamIndex == TeamIndex.ENEMYNPC;
+    }
+
+    /// <summary>
+    /// The end condition of that type, named type + "EndCondition"; None (or a type with no class)
+    /// gives the base condition, which never holds.
+    /// </summary>
+    public static GameEndCondition CreateGameEndConditionClass(GameEndConditionType type)
+    {
+        GameEndCondition condition = new GameEndCondition();
+        CreateInstanceToString<GameEndCondition>(ref condition, type + "EndCondition");
+        return condition;
+    }
+
+    /// <summary>
+    /// The unit's picture at that grade: "{index name}_{n}" for the highest image n up to the
+    /// grade that the unit has, e.g. PlayerAttacker with Image1 and Image2 at grade 4 gives
+    /// "PlayerAttacker_2".
+    /// </summary>
+    public static string FindEvolutionImage(UnitScript unitScript, int grade)
+    {
+        int image = 1;
+        for (int i = 1; i < grade && i < unitScript._haveImage.Length; i++)
+        {
+            if (unitScript._haveImage[i])
+                image = i + 1;
+        }
+        return string.Format("{0}_{1}", unitScript._unitIndexName, image);
+    }
+    #endregion
+    // 전투.
+
+    // 화면의 UI 루트.
+    public static UIRoot GetUiRoot()
+    {
+        return GameObject.FindObjectOfType<UIRoot>();
+    }
+
     // 레벨 상한: 등급마다 10, 1등급이 20.
     public static int GetMaxLevel(UnitSaveData saveData)
     {

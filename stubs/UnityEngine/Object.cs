@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Object (Unity is not available here): names, deferred Destroy, a destroyed
-// object comparing equal to null, DontDestroyOnLoad and Instantiate of view prefabs.
+// object comparing equal to null, DontDestroyOnLoad, FindObjectOfType and Instantiate of view prefabs.
 using System;
 
 namespace UnityEngine
@@ -56,6 +56,17 @@ namespace UnityEngine
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
             if (go)
                 go.transform.root.gameObject.m_dontDestroyOnLoad = true;
+        }
+
+        // The first active component of that type in the scene, or null.
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (GameObject go in EngineLoop.AllObjects(false))
+            {
+                if (go.GetComponent(typeof(T)) is T found)
+                    return found;
+            }
+            return null;
         }
 
         public static T Instantiate<T>(T original) where T : Object

@@ -1,0 +1,7 @@
+/// <summary>
+/// Switches a spawn sets on its unit: _throphy marks a unit that carries a trophy.
+/// </summary>
+public class UnitStatusSwitch
+{
+	public bool _throphy;
+}
