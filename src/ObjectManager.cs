@@ -446,9 +446,9 @@ public class ObjectManager : FFMonoBehaviour {
 		// 속박 가능한 상태인지 체크... 이게 가능하려면 속박에 맞는 상태가 적이 있어야 하겠지.
 		for(int i=0; i<m_unitList.Count; i++) {
 			if(m_unitList[i].IsCurrState(UnitState.DEAD)) { continue; }
-			// Returns true at the first living unit that is not ENEMY and not already restrained.
-			// ENEMYNPC units are included in the check.
-			if(m_unitList[i].GetTeamIndex() == TeamIndex.ENEMY) continue;
+			// Returns true at the first living enemy-side unit (ENEMY or ENEMYNPC) that is not
+			// already restrained.
+			if(Util.IsEnemyTeam(m_unitList[i].GetTeamIndex()) == false) continue;
 			if(m_unitList[i].IsRestraint()) { continue; }
 
 			return true;

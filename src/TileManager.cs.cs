@@ -59,8 +59,13 @@ public class TileManager : FFMonoBehaviour {
 
 	// 맵을 삭제한다.
 	public void Reset() {
-		// Each tile GameObject is destroyed and its slot nulled. Calling this before any map is
-		// set throws, because the array is null.
+		// Each tile GameObject is destroyed and its slot nulled, and so is each map object.
+		// Calling this before any map is set throws, because the array is null.
+		for(int i = 0; i < m_objectList.Count; i++) {
+			Object.Destroy(m_objectList[i]);
+		}
+		m_objectList.Clear();
+
 		for(int x = 0; x < m_tileArray.GetLength(0); x++) {
 			for(int y = 0; y < m_tileArray.GetLength(1); y++) {
 				Object.Destroy(m_tileArray[x, y].gameObject);
@@ -447,8 +452,8 @@ public class TileManager : FFMonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only spawn tiles that no unit stands on are considered. If all are taken, player spawn 0 is
-	/// used whatever the team.
+	/// Only spawn tiles that no unit stands on are considered. If all are taken, the nearest free
+	/// tile to spawn 0 of the same list is used.
 	/// </summary>
 	public Tile GetRandomGen(Dictionary<int, Tile> randomSourceList) {
 		List<Tile> tempList = new List<Tile>();
@@ -459,7 +464,7 @@ public class TileManager : FFMonoBehaviour {
 		
 		Tile tile = null;
 		if(tempList.Count == 0) {
-			tile = GetPlayerGen(0);
+			tile = FindNearEmptyTile(randomSourceList[0]);
 		}
 		else {
 			tile = tempList[Random.Range(0, tempList.Count)];

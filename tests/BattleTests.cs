@@ -271,6 +271,22 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void GenTilesFallBackToTheNearestEmptyTileOfTheirOwnKind()
+    {
+        StartBattle("Stage1_1");
+        TileManager tiles = TileManager.Instance;
+        Assert.Same(Tiles[2, 5], tiles.GetRandomEnemyGen());
+        ObjectManager.Instance.AddUnit(9, Tiles[2, 5], 1, 1, TeamIndex.ENEMY, AiType.None);
+        // Every enemy gen taken: a free tile next to enemy gen 0, not the player's side.
+        Tile tile = tiles.GetRandomEnemyGen();
+        Assert.Equal(1, tile.GetDistance(Tiles[1, 5]));
+        Assert.Null(tile.GetUseUnit());
+        Assert.Same(tile, tiles.GetEnemyGen(7));
+        // A start on water finds nothing.
+        Assert.True(tiles.FindNearEmptyTile(Tiles[0, 3]) == null);
+    }
+
+    [Fact]
     public void WayPointsAreFoundByDistanceAndLoop()
     {
         StartBattle("Stage1_2");
@@ -283,12 +299,13 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void EndConditionsCheckLoseFirst()
+    public void EndConditionsLoseFirstAndRestraintNeedsALivingEnemy()
     {
         StartBattle("Stage1_3");
         GameEndCondition none = Util.CreateGameEndConditionClass(GameEndConditionType.None);
         none.Init(new object[3]);
         Assert.False(none.IsSatisfyCondition());
+        Assert.True(ObjectManager.Instance.IsEnableRestraint());
 
         GameEndCondition[] turnOver = new GameEndCondition[2];
         for (int i = 0; i < 2; i++)
@@ -301,5 +318,22 @@ public class BattleTests : GameTest
         FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.None);
         Assert.False(Battle.IsVictory());
         Assert.True(User.stageData.lose);
+
+        foreach (Unit unit in ObjectManager.Instance.GetUnitList())
+            if (Util.IsEnemyTeam(unit.GetTeamIndex()))
+                unit.SetState(UnitState.DEAD);
+        Assert.False(ObjectManager.Instance.IsEnableRestraint());
+    }
+
+    [Fact]
+    public void ResetTakesTheMapAwayWithItsObjects()
+    {
+        StartBattle("Stage1_1");
+        TileManager.Instance.Reset();
+        TileManager.Instance.SetMap("Stage1_2");
+        m_player.Frames(1);
+        Assert.NotNull(m_player.Find("TileArray/Tile4_6"));
+        Assert.Throws<System.ArgumentException>(() => m_player.Find("Tree01(Clone)#2"));
+        Assert.NotNull(m_player.Find("Rock01(Clone)"));
     }
 }
