@@ -197,12 +197,6 @@ public static class Util
     #endregion
     // 전투.
 
-    // 화면의 UI 루트.
-    public static UIRoot GetUiRoot()
-    {
-        return GameObject.FindObjectOfType<UIRoot>();
-    }
-
     // 레벨 상한: 등급마다 10, 1등급이 20.
     public static int GetMaxLevel(UnitSaveData saveData)
     {
@@ -263,4 +257,10 @@ public static class Util
     }
     #endregion
     // UI 그리드.
+
+    // 씬의 UI 루트: 먼저 켜진 루트. 로딩 화면이 만드는 루트는 그 뒤에 켜진다.
+    public static UIRoot GetUiRoot()
+    {
+        return UIRoot.list[0];
+    }
 }
