@@ -183,10 +183,11 @@ public class BattleScene : FFMonoBehaviour
 	}
 
 	/// <summary>
-	/// A tap on a tile (InputManager): on the player's turn by hand, an enemy there is attacked.
+	/// A tap on a tile (InputManager): on the player's turn by hand, an enemy there is attacked,
+	/// unless a skill is still playing.
 	/// </summary>
 	public void ClickTile(Tile tile) {
-		if(m_endBattle || turnUnit == null || m_stageQuest.IsStopProcessByQuest()) return;
+		if(m_endBattle || turnUnit == null || m_stageQuest.IsStopProcessByQuest() || SkillManager.Instance.IsUseSkill()) return;
 		if(turnUnit.GetTeamIndex() != TeamIndex.PLAYER || turnUnit.autoPlayer || turnUnit.autoBattle) return;
 		if(!turnUnit.IsCurrState(UnitState.IDLE)) return;
 

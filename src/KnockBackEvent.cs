@@ -87,8 +87,8 @@ public class KnockBackEvent : BasicSkillEvent {
 			Vector3 ownerPos = owner.pos;
 			ownerPos.y = 0;		
 		
-			// The push direction uses the basis unit's move tile, not its current position.
-			Vector3 backPos = basis._moveTile.pos;
+			// The push direction runs from the tile the basis unit stands on.
+			Vector3 backPos = basis.GetCurrTile().pos;
 			backPos.y = 0;
 
             info._owner.GetCurrTile().CollectNearTile(m_nearTileList, true);

@@ -112,7 +112,7 @@ public class SkillDirectionManager : FFMonoBehaviour {
 			m_currTime = 1.0f;
 		}else if(true == UserInfo.Instance.optionData.skipEnemyBattle || UserInfo.Instance.stageData.autoBattleSystem) {
 			if(BattleScene.Instance && BattleScene.Instance.turnUnit) {
-				if(BattleScene.Instance.turnUnit.GetTeamIndex() != TEAM_INDEX.LEFT) {
+				if(BattleScene.Instance.turnUnit.GetTeamIndex() != TeamIndex.PLAYER) {
 					m_currTime = 1.0f;
 				}
 			}
@@ -137,7 +137,7 @@ public class SkillDirectionManager : FFMonoBehaviour {
 		// During skipped enemy turns, effect cues are not created at all.
 		if(UserInfo.Instance.optionData.skipEnemyBattle) {
 			if(BattleScene.Instance && BattleScene.Instance.turnUnit) {
-				if(BattleScene.Instance.turnUnit.GetTeamIndex() != TEAM_INDEX.LEFT) {
+				if(BattleScene.Instance.turnUnit.GetTeamIndex() != TeamIndex.PLAYER) {
 					return;
 				}
 			}

@@ -56,12 +56,12 @@ public class Tile : MonoBehaviour {
 		return m_useUnit;
 	}
 
-	// 유닛을 세운다. null이면 비운다.
-	public void UseTile(Unit unit) {
+	// 유닛을 세운다. null이면 비운다. setPos가 false면 유닛을 옮기지 않는다 (스킬 이벤트가 옮기는 중).
+	public void UseTile(Unit unit, bool setPos = true) {
 		m_useUnit = unit;
 		if(unit != null) {
 			unit.SetCurrTile(this);
-			unit.pos = pos;
+			if(setPos) unit.pos = pos;
 		}
 	}
 

@@ -7,6 +7,9 @@ using UnityEngine;
 public class Unit : FFMonoBehaviour {
 
 	public UnitStatusBar m_statusBar;
+	public Transform m_transform;			// 모델
+	public GameObject m_lHand;
+	public GameObject m_rHand;
 	public UnitStatusSwitch _statusSwitch = new UnitStatusSwitch();
 
 	private UnitStatus m_unitStatus;
@@ -15,6 +18,7 @@ public class Unit : FFMonoBehaviour {
 	private Tile m_currTile;
 	private UnitAI m_ai;
 	private int m_currHp;
+	private int m_grade;
 
 	public int id { get; set; }
 	public bool autoPlayer { get; set; }	// 자동 전투와 상관없이 AI가 움직인다.
@@ -29,12 +33,18 @@ public class Unit : FFMonoBehaviour {
 		set { transform.position = value; }
 	}
 
+	// 모델의 가운데
+	public Vector3 modelPos {
+		get { return m_transform.position; }
+	}
+
 	/// <summary>
 	/// Sets the pooled object up as a new unit at full health, standing on genTile, with its
 	/// script's AI; the object takes the unit's index name.
 	/// </summary>
 	public void Init(int unitIndex, Tile genTile, int grade, int level, TeamIndex teamIndex) {
 		m_teamIndex = teamIndex;
+		m_grade = grade;
 		m_unitStatus = Util.CalcStatus(this, teamIndex, unitIndex, level, grade);
 		m_currHp = maxHp;
 		m_state = UnitState.IDLE;
@@ -97,12 +107,30 @@ public class Unit : FFMonoBehaviour {
 	}
 
 	/// <summary>
-	/// The attack of the turn: the hit lands on the target and the turn ends.
+	/// The attack of the turn: the skill of the Attack slot on the target. SkillManager lands the
+	/// hit after its direction and ends the turn.
 	/// </summary>
 	public void Attack(Unit target) {
 		BattleScene.Instance.ShowStat(this, target);
-		target.SetDamage(CalcDamage(target), this);
-		SetState(UnitState.ACTION_END);
+		int skillIndex = m_unitStatus._unitScript.GetSkillIndex(SkillSlotIndex.Attack, m_grade, Util.IsEnemyTeam(m_teamIndex));
+		SkillManager.Instance.UseSkill(this, target, ScriptManager.Instance.GetSkillScript(skillIndex));
+	}
+
+	// 공격 태그: 이어서 한 번 더 공격한다. target이 없으면 같은 대상.
+	public void StartAttackTag(Unit target) {
+		SkillManager.Instance.SetAttackTag(target);
+	}
+
+	// 시전을 멈춘다: 시전하던 스킬은 쓰지 못하고 행동이 끝난다.
+	public void CancelCasting() {
+		if(IsCurrState(UnitState.CASTING)) {
+			SetState(UnitState.ACTION_END);
+		}
+	}
+
+	// 그 손의 궤적을 켠다. 손이 움직이는 만큼 궤적이 남는다.
+	public void SetTrail(bool lHand) {
+		Util.GetTransformByName((lHand ? m_lHand : m_rHand).transform, "Trail").gameObject.SetActive(true);
 	}
 
 	/// <summary>

@@ -36,6 +36,10 @@ public class UnitAI
 	/// </summary>
 	public void StartTurn()
 	{
+		// 스킬 연출 중에는 (자동 전투를 켜도) 다시 공격하지 않는다.
+		if(SkillManager.Instance.IsUseSkill())
+			return;
+
 		// 성단은 공격하지 않는다.
 		Unit target = m_owner.IsNexus() ? null : FindTarget(IsMarchAI());
 		int sight = (int)m_owner.unitStatus.GetStatusValue(StatusIndex.MovePoint);

@@ -169,6 +169,38 @@ public static class Util
     }
 
     /// <summary>
+    /// The point at t (0..1) on the curve from p0 to p2 that p1 pulls toward: (1-t)²p0 + 2(1-t)t p1 + t²p2.
+    /// </summary>
+    public static Vector3 Bezier3(Vector3 p0, Vector3 p1, Vector3 p2, float t)
+    {
+        float u = 1.0f - t;
+        return p0 * (u * u) + p1 * (2.0f * u * t) + p2 * (t * t);
+    }
+
+    /// <summary>
+    /// The angle from a to b on the ground (x, z), counter-clockwise, 0 to 360 degrees (or in radians).
+    /// </summary>
+    public static double GetDegreeBetweenTwoVectors(Vector3 a, Vector3 b, bool radian)
+    {
+        double angle = Math.Atan2(b.z, b.x) - Math.Atan2(a.z, a.x);
+        if (angle < 0)
+            angle += Math.PI * 2;
+        return radian ? angle : angle * 180.0 / Math.PI;
+    }
+
+    // 이름으로 자식을 찾는다. 손자 아래까지. 없으면 null.
+    public static Transform GetTransformByName(Transform root, string name)
+    {
+        foreach (Transform child in root)
+        {
+            Transform found = child.name == name ? child : GetTransformByName(child, name);
+            if (found)
+                return found;
+        }
+        return null;
+    }
+
+    /// <summary>
     /// The end condition of that type, named type + "EndCondition"; None (or a type with no class)
     /// gives the base condition, which never holds.
     /// </summary>

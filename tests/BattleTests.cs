@@ -47,6 +47,14 @@ public class BattleTests : GameTest
         m_player.Wait(3);
     }
 
+    // Frames until the game gets there (a skill's direction takes its time).
+    void Until(System.Func<bool> done)
+    {
+        for (int i = 0; i < 3000 && !done(); i++)
+            m_player.Frames(1);
+        Assert.True(done());
+    }
+
     Unit Unit(string path)
     {
         return m_player.Find("UnitArray/" + path).GetComponent<Unit>();
@@ -96,18 +104,21 @@ public class BattleTests : GameTest
         Assert.Equal("Turn \"1턴 PlayerAttacker\"\n", m_player.Show("UI/Turn"));
 
         Do("click UnitArray/Wolf");
-        Assert.Equal(wolf.maxHp - player.CalcDamage(wolf) - naby.CalcDamage(wolf), wolf.currHp);
+        Until(() => Battle.totalTurn == 1);
+        // Each attack is the normal attack and the chain strike its attack tag brings: two hits.
+        Assert.Equal(wolf.maxHp - 2 * player.CalcDamage(wolf) - 2 * naby.CalcDamage(wolf), wolf.currHp);
         // Naby acted last: its attack against the wolf's defence.
         Assert.Contains("PA \"" + (int)naby.unitStatus.GetStatusValue(StatusIndex.PhysicalAttack) + "\"", m_player.Show("UI/AttackerStat"));
         Assert.Contains("PD \"11.00\"", m_player.Show("UI/DefenderStat"));
 
         // Hit, the wolf is alert: next turn it bites the nearest of the two.
-        Do("wait 0.1");
+        Until(() => Battle.turnUnit == player);
         Assert.True(wolf.GetAi().IsAlertAI() || wolf.GetAi().IsMarchAI());
         Assert.True(player.currHp < player.maxHp || naby.currHp < naby.maxHp);
         Assert.Same(player, Battle.turnUnit);
 
-        Do("click UI/Auto", "wait 1");
+        Do("click UI/Auto");
+        Until(() => Battle.IsVictory());
         Assert.Equal("Label \"자동 ON\"\n", m_player.Show("UI/Auto/Label"));
         Assert.Equal(new object[] { wolf.id, TeamIndex.ENEMY, 9 }, recorder.m_params[recorder.m_messages.IndexOf(ActionEventMessage.DeadEnd)]);
         Assert.Contains(ActionEventMessage.AllEnemyTeamDead, recorder.m_messages);
@@ -131,14 +142,16 @@ public class BattleTests : GameTest
         Assert.False(ObjectManager.Instance.IsEnableAlertAI());
         Assert.True(ObjectManager.Instance.IsEnableSleepAI());
 
-        Do("click TileArray/Tile4_6", "click UnitArray/Wolf#2", "wait 0.1");
+        Do("click TileArray/Tile4_6", "click UnitArray/Wolf#2");
+        Until(() => Battle.totalTurn == 1 && Battle.turnUnit == player);
         Assert.True(watch.GetAi().IsAlertAI() || watch.GetAi().IsMarchAI());
         // On to the next way point (3,4), round the loop.
         Assert.Same(Tiles[3, 4], patrol.GetCurrTile());
         Do("click UnitArray/Wolf");
         // Both hit and alert: the whole side is alert. Turn 2 brings the skeleton asleep, so they do not march.
+        Until(() => patrol.currHp < patrol.maxHp);
         Assert.True(ObjectManager.Instance.IsEnableAlertAI());
-        Do("wait 0.1");
+        Until(() => ObjectManager.Instance.GetUnitList().Exists(unit => unit.name == "Skeleton"));
         Assert.True(Unit("Skeleton").GetAi().IsSleepAI());
         Assert.False(ObjectManager.Instance.IsEnableAlertAI());
         Assert.True(patrol.GetAi().IsAlertAI());
@@ -185,7 +198,7 @@ public class BattleTests : GameTest
         while (ObjectManager.Instance.GetUnitList().Find(unit => unit.name == "Skeleton") == null)
             m_player.Frames(1);
         Assert.Equal(2, Battle.totalTurn);
-        Do("wait 2");
+        Until(() => Battle.IsVictory());
         Assert.Contains("Title \"승리\"", m_player.Show("UI/EndConditionPanel"));
         Assert.Equal(4, Battle.totalTurn);
     }
@@ -196,10 +209,10 @@ public class BattleTests : GameTest
         StartBattle("Stage1_3");
         Assert.True(Unit("Nexus").IsNexus());
         Assert.True(Unit("Knight").GetAi().IsSleepAI());
-        Do("click UI/Auto", "wait 0.2");
+        Do("click UI/Auto");
         // The wolf marches on the nexus; the knight wakes, its side marching.
-        Assert.True(Unit("Nexus").currHp < Unit("Nexus").maxHp);
-        Assert.False(Unit("Knight").GetAi().IsSleepAI());
+        Until(() => Unit("Nexus").currHp < Unit("Nexus").maxHp);
+        Until(() => !Unit("Knight").GetAi().IsSleepAI());
         Unit("Knight").SetDamage(9999, Unit("PlayerAttacker"));
         Do("wait 0.1");
         Assert.True(Battle.IsVictory());

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources and its assets (Unity is not available here): files under
 // Assets/Resources by path with any extension. Text gives a TextAsset, a view file a prefab GameObject
-// to Instantiate, and a picture or sound, found or not, a blank placeholder.
+// to Instantiate, and a picture or sound, found or not, a blank placeholder. Renderers and particle
+// systems of effects draw nothing.
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
@@ -40,6 +41,21 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material material { get; set; } = new Material();
+    }
+
+    // A particle system draws nothing here; one that does not loop plays for its duration and then,
+    // its stop action being Destroy, takes its object away.
+    public class ParticleSystem : MonoBehaviour
+    {
+        public float duration = 1f;
+        float m_time;
+
+        void Update()
+        {
+            m_time += Time.deltaTime;
+            if (m_time >= duration)
+                Destroy(gameObject);
+        }
     }
 
     public static class Resources
