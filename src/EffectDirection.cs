@@ -9,6 +9,7 @@ public class EffectDirection : DirectionBasic
     public GameObject m_effectPosObject;
     public string m_effectName;
     public EffectAttachIndex m_attachIndex;
+    public Vector3 m_localPos;
 
     GameObject m_effect;
 
@@ -31,7 +32,7 @@ public class EffectDirection : DirectionBasic
         }
 
         m_effectName = effectName;
-
+        m_localPos = localPos;
     }
 
     public override void ShowInfo()
@@ -52,7 +53,8 @@ public class EffectDirection : DirectionBasic
         }
 
         m_effect.transform.parent = m_effectPosObject.transform;
-        m_effect.transform.localPosition = Vector3.zero;
+        // The effect sits at its offset from the attach point, turned with it.
+        m_effect.transform.localPosition = m_localPos;
         m_effect.transform.localRotation = Quaternion.identity;
 
         switch ( m_attachIndex )

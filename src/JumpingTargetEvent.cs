@@ -98,11 +98,6 @@ public class JumpingTargetEvent : BasicSkillEvent {
 
 		m_startPos = m_owner.pos;
 		m_targetPos = m_target.pos;
-		m_centerPos = (m_startPos + m_targetPos) * 0.5f;
-		// The apex height is absolute, not relative to the units' heights.
-		m_centerPos.y = m_height;
-
-		m_jumpTile = m_target.GetCurrTile();
 
 		Vector3 m_ownerPos = m_owner.pos;
 		m_ownerPos.y = 0;
@@ -144,7 +139,14 @@ public class JumpingTargetEvent : BasicSkillEvent {
 		// owner returns to its start instead of staying.
 		if(jumpTile == null || (jumpTile.GetUseUnit() != null && jumpTile.GetUseUnit() != m_owner) || m_target.IsGigantic() == true) {
 			m_return = true;
+		}else {
+			// Staying, the owner lands on the free tile behind the target.
+			m_jumpTile = jumpTile;
+			m_targetPos = jumpTile.pos;
 		}
+		m_centerPos = (m_startPos + m_targetPos) * 0.5f;
+		// The apex height is absolute, not relative to the units' heights.
+		m_centerPos.y = m_height;
 		m_moveTarget = true;
 	}
 

@@ -14,7 +14,7 @@ public class SkillDirectionManager : FFMonoBehaviour {
 	public List<DirectionBasic> m_directionList = new List<DirectionBasic>();
 	float m_endTime = 0;
 	float m_currTime = 0;
-	bool m_directionEnd = false;
+	bool m_directionEnd = true;
 
 	public override void Awake() {
 		base.Awake();
@@ -30,9 +30,8 @@ public class SkillDirectionManager : FFMonoBehaviour {
 
 	// Update is called once per frame
 	public void Update () {
-		if(m_directionList.Count == 0) {
-			return;
-		}
+		// A direction with no cue (an Info-only file, or only effects dropped on a skipped enemy
+		// turn) still runs to its end check and ends.
 		if(m_directionEnd == true) {
 			return;
 		}

@@ -46,11 +46,11 @@ public class TrailDirection : DirectionBasic
         SetPrevDirection(null);
         List<DirectionBasic> directionList = SkillDirectionManager.Instance.m_directionList;
         bool find = false;
-        // Searches backwards; only trail steps placed before this one in the list are considered,
-        // and the nearest of them becomes the previous step.
+        // Searches backwards; only steps of the same hand placed before this one in the list are
+        // considered, and the nearest of them becomes the previous step.
         for (int i = directionList.Count - 1; i >= 0; -- i)
         {
-            if( directionList[i].GetDirectionIndex() != DirectionIndex.LTrail && directionList[i].GetDirectionIndex() != DirectionIndex.RTrail )
+            if( directionList[i].GetDirectionIndex() != GetDirectionIndex() )
             {
                 continue;
             }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Xml;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -348,5 +350,192 @@ public class BattleTests : GameTest
         Assert.NotNull(m_player.Find("TileArray/Tile4_6"));
         Assert.Throws<System.ArgumentException>(() => m_player.Find("Tree01(Clone)#2"));
         Assert.NotNull(m_player.Find("Rock01(Clone)"));
+    }
+
+    // Skills: the attack's direction, the skill events, and the rules they rest on.
+
+    [Fact]
+    public void AnAttackPlaysItsDirectionCueByCueAndTheHitLandsAfterItsEndTime()
+    {
+        StartBattle("Stage1_1");
+        User.optionData.skipEnemyBattle = true;
+        Unit player = Unit("PlayerAttacker"), wolf = Unit("Wolf"), naby = Unit("Naby");
+        player.MoveTo(Tiles[1, 0]);
+        Do("click UI/EndConditionPanel/OK", "wait 0.1");
+        float start = Time.time;
+        Do("click UnitArray/Wolf");
+        List<DirectionBasic> cues = SkillDirectionManager.Instance.m_directionList;
+        Assert.Same(player, SkillManager.Instance.m_attacker);
+        Assert.Equal(new[] { wolf }, SkillManager.Instance.GetTargetList());
+        Assert.Equal(8, cues.Count);
+        Assert.Equal(0, m_player.Find("FxSlash01").transform.childCount);
+
+        // 0.35 s: the left hand on its key, the right one between its own two keys (x stays 0.3).
+        Do("wait 0.35");
+        Assert.True(player.m_lHand.transform.localPosition == new Vector3(-0.3f, 0f, 0.3f));
+        Assert.Equal(0.3f, player.m_rHand.transform.localPosition.x, 3);
+        Assert.Equal("LHand\n  Trail\n", m_player.Show("UnitArray/PlayerAttacker/Model/LHand"));
+        // 0.55 s: the slash at its offset over the wolf; both sounds played.
+        Do("wait 0.2");
+        Assert.True(m_player.Find("FxSlash01/FxSlash01(Clone)").transform.position == Tiles[1, 5].pos + new Vector3(0f, 0.7f, 0f));
+        Assert.All(cues.OfType<SoundDirection>(), sound => Assert.True(sound.IsEnd()));
+        // 0.85 s: the effect went by itself; the hit waits for the end.
+        Do("wait 0.3");
+        Assert.Throws<System.ArgumentException>(() => m_player.Find("FxSlash01/FxSlash01(Clone)"));
+        Assert.Equal(wolf.maxHp, wolf.currHp);
+        Until(() => wolf.currHp < wolf.maxHp);
+        Assert.InRange(Time.time - start, 1f, 1.1f);
+        Assert.Equal(wolf.maxHp - player.CalcDamage(wolf), wolf.currHp);
+
+        // The wolf's turn, skipped: no effect cue, and its two skills end well before their 2.2 s.
+        Until(() => Battle.turnUnit == wolf);
+        m_player.Frames(1);
+        Assert.Empty(SkillDirectionManager.Instance.m_directionList.OfType<EffectDirection>());
+        start = Time.time;
+        Until(() => Battle.turnUnit == player);
+        Assert.InRange(Time.time - start, 0.5f, 1.5f);
+        Assert.True(player.currHp < player.maxHp || naby.currHp < naby.maxHp);
+    }
+
+    [Fact]
+    public void TheEventsMoveTheUnitsAsTheirNamesSayAndTheTilesFollow()
+    {
+        StartBattle("Stage1_1");
+        Unit player = Unit("PlayerAttacker"), wolf = Unit("Wolf");
+        player.MoveTo(Tiles[1, 0]);
+        Do("click UI/EndConditionPanel/OK", "wait 0.1");
+        // The stage's forced tap on the wolf's gen first.
+        wolf.MoveTo(Tiles[1, 2]);
+        Do("click TileArray/Tile1_5", "click UnitArray/Wolf", "wait 0.5");
+        // Knock back: one tile straight away from the player, taken at once, the wolf in the air.
+        Assert.Same(wolf, Tiles[1, 3].GetUseUnit());
+        Assert.Null(Tiles[1, 2].GetUseUnit());
+        Assert.True(wolf.pos.y > Tiles[1, 3].pos.y);
+
+        // The attack tag: the chain strike follows. Its beam runs from the player to the wolf.
+        Until(() => wolf.currHp < wolf.maxHp);
+        Assert.True(wolf.pos == Tiles[1, 3].pos);
+        Do("wait 0.1");
+        SkillLineRenderer beam = m_player.Find("SkillLineRenderer(Clone)").GetComponent<SkillLineRenderer>();
+        Assert.True(beam.m_startPos == player.modelPos && beam.m_endPos == wolf.modelPos);
+        Assert.Contains("[texture LineBeam01]", m_player.Show("SkillLineRenderer(Clone)"));
+        // 0.75 s: the player in the air on its jump, the wolf tossed up; the beam gone after 0.6 s.
+        Do("wait 0.65");
+        Assert.True(player.pos.y > 0.5f && wolf.pos.y > 0.5f);
+        Assert.Throws<System.ArgumentException>(() => m_player.Find("SkillLineRenderer(Clone)"));
+
+        // The player lands on the free tile behind the wolf, the wolf where it was.
+        Until(() => player.IsCurrState(UnitState.ACTION_END));
+        Assert.Same(player, Tiles[1, 4].GetUseUnit());
+        Assert.Same(Tiles[1, 4], player.GetCurrTile());
+        Assert.Null(Tiles[1, 0].GetUseUnit());
+        Assert.True(player.pos == Tiles[1, 4].pos && wolf.pos == Tiles[1, 3].pos);
+        Assert.Same(wolf, Tiles[1, 3].GetUseUnit());
+        Assert.Equal(wolf.maxHp - 2 * player.CalcDamage(wolf), wolf.currHp);
+    }
+
+    BasicSkillEvent StartEvent(BasicSkillEvent skillEvent, Unit attacker, Unit defender)
+    {
+        SkillManager.Instance.m_attacker = attacker;
+        SkillManager.Instance.m_defender = defender;
+        SkillManager.Instance.GetTargetList().Clear();
+        SkillManager.Instance.GetTargetList().Add(defender);
+        skillEvent.StartEffect();
+        return skillEvent;
+    }
+
+    // Frames of the event to its end; the highest the unit got.
+    float RunEvent(BasicSkillEvent skillEvent, Unit unit)
+    {
+        float top = unit.pos.y;
+        for (int i = 0; i < 300 && !skillEvent.IsEnd(); i++)
+        {
+            skillEvent.UpateFrame(0f);
+            top = System.Math.Max(top, unit.pos.y);
+        }
+        Assert.True(skillEvent.IsEnd());
+        return top;
+    }
+
+    BasicSkillEvent Event(string file)
+    {
+        return ScriptManager.Instance.GetSkillEventScript(file);
+    }
+
+    [Fact]
+    public void EachEventLandsOnItsTileOrStaysWhereTheWayIsBlocked()
+    {
+        StartBattle("Stage1_1");
+        Unit player = Unit("PlayerAttacker"), wolf = Unit("Wolf"), naby = Unit("Naby");
+        player.MoveTo(Tiles[1, 1]);
+        wolf.MoveTo(Tiles[1, 2]);
+        naby.MoveTo(Tiles[1, 4]);
+        // Pushed one tile on, then against Naby: a hop in place.
+        RunEvent(StartEvent(Event("KnockBack01"), player, wolf), wolf);
+        Assert.True(wolf.pos == Tiles[1, 3].pos);
+        Assert.Same(Tiles[1, 3], wolf.GetCurrTile());
+        Assert.True(RunEvent(StartEvent(Event("KnockBack01"), player, wolf), wolf) > Tiles[1, 3].pos.y + 0.2f);
+        Assert.Same(wolf, Tiles[1, 3].GetUseUnit());
+        Assert.True(wolf.pos == Tiles[1, 3].pos);
+
+        // The attacker recoils away from where the defender now stands.
+        XmlDocument xml = new XmlDocument();
+        xml.LoadXml("<KnockBackEvent Owner=\"Attacker\" Time=\"0.3\" Height=\"0.5\"/>");
+        KnockBackEvent recoil = new KnockBackEvent();
+        recoil.Init(xml.DocumentElement);
+        RunEvent(StartEvent(recoil, player, wolf), player);
+        Assert.Same(player, Tiles[1, 0].GetUseUnit());
+        Assert.Null(Tiles[1, 1].GetUseUnit());
+
+        // A jump over the wolf finds Naby behind it and comes back; with the tile free it lands there.
+        BasicSkillEvent jump = StartEvent(Event("JumpingTarget01"), player, wolf);
+        RunEvent(jump, player);
+        jump.FinalSetting();
+        Assert.True(player.pos == Tiles[1, 0].pos);
+        Assert.Same(player, Tiles[1, 0].GetUseUnit());
+        naby.MoveTo(Tiles[3, 0]);
+        jump = StartEvent(Event("JumpingTarget01"), player, wolf);
+        Assert.True(RunEvent(jump, player) > 0.9f);
+        jump.FinalSetting();
+        Assert.True(player.pos == Tiles[1, 4].pos);
+        Assert.Same(player, Tiles[1, 4].GetUseUnit());
+        Assert.Same(wolf, Tiles[1, 3].GetUseUnit());
+        Assert.Null(Tiles[1, 0].GetUseUnit());
+
+        // Tossed up by its height and down where it was; the blur only takes its time.
+        Assert.True(RunEvent(StartEvent(Event("AirBone01"), player, wolf), wolf) > 0.9f);
+        Assert.True(wolf.pos == Tiles[1, 3].pos);
+        BasicSkillEvent blur = StartEvent(Event("Blur01"), player, wolf);
+        for (int i = 0; i < 14; i++)
+            blur.UpateFrame(0f);
+        Assert.False(blur.IsEnd());
+        blur.UpateFrame(0f);
+        Assert.True(blur.IsEnd());
+    }
+
+    [Fact]
+    public void CuesPlayOnceAtTheirTimeAndADirectionWithNoCueStillEnds()
+    {
+        File.WriteAllText("Assets/Resources/GameData/Skill/SkillDirection/InfoOnly.xml", "<ROOT><Info EndTime=\"0.5\"/></ROOT>");
+        StartBattle("Stage1_1");
+        SkillDirectionManager direction = SkillDirectionManager.Instance;
+        SkillManager.Instance.m_attacker = Unit("PlayerAttacker");
+        SkillManager.Instance.m_defender = Unit("Wolf");
+        EffectDirection effect = new EffectDirection();
+        effect.Init(DirectionIndex.Effect, 0.5f);
+        effect.SetEffectDirection(EffectAttachIndex.AttackerAttach, "FxCast01", Vector3.zero);
+        effect.DirectionStart();
+        Assert.False(effect.IsStart(0.4f));
+        Assert.True(effect.IsStart(0.5f) && effect.IsStart(0.6f));
+        Assert.Equal(1, m_player.Find("UnitArray/PlayerAttacker/Model/FxCast01").transform.childCount);
+
+        // An unknown direction ends at once; one of no cue after its EndTime.
+        direction.SetDirection("NoSuchSkill");
+        Assert.True(direction.IsEnd());
+        direction.SetDirection("InfoOnly");
+        Do("wait 0.4");
+        Assert.False(direction.IsEnd());
+        Do("wait 0.2");
+        Assert.True(direction.IsEnd());
     }
 }
