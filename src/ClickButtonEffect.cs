@@ -27,6 +27,12 @@ public class ClickButtonEffect : MonoBehaviour
 		Attach(m_labelEffect, UIControllManager.Instance.GetCustomLabel(labelIndex).transform, "Highlight");
 	}
 
+	// 타일 위에
+	public void SetButton(Tile tile)
+	{
+		transform.position = tile.pos;
+	}
+
 	// 대상의 자식이 되어 대상 위에 보인다.
 	private void Attach(GameObject effect, Transform target, string spriteName)
 	{

@@ -14,7 +14,7 @@ public class SkillDirectionManager : FFMonoBehaviour {
 	public List<DirectionBasic> m_directionList = new List<DirectionBasic>();
 	float m_endTime = 0;
 	float m_currTime = 0;
-	bool m_directionEnd = false;
+	bool m_directionEnd = true;
 
 	public override void Awake() {
 		base.Awake();
@@ -30,9 +30,8 @@ public class SkillDirectionManager : FFMonoBehaviour {
 
 	// Update is called once per frame
 	public void Update () {
-		if(m_directionList.Count == 0) {
-			return;
-		}
+		// A direction with no cue (an Info-only file, or only effects dropped on a skipped enemy
+		// turn) still runs to its end check and ends.
 		if(m_directionEnd == true) {
 			return;
 		}
@@ -112,7 +111,7 @@ public class SkillDirectionManager : FFMonoBehaviour {
 			m_currTime = 1.0f;
 		}else if(true == UserInfo.Instance.optionData.skipEnemyBattle || UserInfo.Instance.stageData.autoBattleSystem) {
 			if(BattleScene.Instance && BattleScene.Instance.turnUnit) {
-				if(BattleScene.Instance.turnUnit.GetTeamIndex() != TEAM_INDEX.LEFT) {
+				if(BattleScene.Instance.turnUnit.GetTeamIndex() != TeamIndex.PLAYER) {
 					m_currTime = 1.0f;
 				}
 			}
@@ -137,7 +136,7 @@ public class SkillDirectionManager : FFMonoBehaviour {
 		// During skipped enemy turns, effect cues are not created at all.
 		if(UserInfo.Instance.optionData.skipEnemyBattle) {
 			if(BattleScene.Instance && BattleScene.Instance.turnUnit) {
-				if(BattleScene.Instance.turnUnit.GetTeamIndex() != TEAM_INDEX.LEFT) {
+				if(BattleScene.Instance.turnUnit.GetTeamIndex() != TeamIndex.PLAYER) {
 					return;
 				}
 			}

@@ -154,6 +154,81 @@ public static class Util
     #endregion
     // 능력치.
 
+    // 전투.
+    #region
+    // 플레이어 편: PLAYER 와 NPC.
+    public static bool IsPlayerTeam(TeamIndex teamIndex)
+    {
+        return teamIndex == TeamIndex.PLAYER || teamIndex == TeamIndex.NPC;
+    }
+
+    // 적 편: ENEMY 와 ENEMYNPC.
+    public static bool IsEnemyTeam(TeamIndex teamIndex)
+    {
+        return teamIndex == TeamIndex.ENEMY || teamIndex == TeamIndex.ENEMYNPC;
+    }
+
+    /// <summary>
+    /// The point at t (0..1) on the curve from p0 to p2 that p1 pulls toward: (1-t)²p0 + 2(1-t)t p1 + t²p2.
+    /// </summary>
+    public static Vector3 Bezier3(Vector3 p0, Vector3 p1, Vector3 p2, float t)
+    {
+        float u = 1.0f - t;
+        return p0 * (u * u) + p1 * (2.0f * u * t) + p2 * (t * t);
+    }
+
+    /// <summary>
+    /// The angle from a to b on the ground (x, z), counter-clockwise, 0 to 360 degrees (or in radians).
+    /// </summary>
+    public static double GetDegreeBetweenTwoVectors(Vector3 a, Vector3 b, bool radian)
+    {
+        double angle = Math.Atan2(b.z, b.x) - Math.Atan2(a.z, a.x);
+        if (angle < 0)
+            angle += Math.PI * 2;
+        return radian ? angle : angle * 180.0 / Math.PI;
+    }
+
+    // 이름으로 자식을 찾는다. 손자 아래까지. 없으면 null.
+    public static Transform GetTransformByName(Transform root, string name)
+    {
+        foreach (Transform child in root)
+        {
+            Transform found = child.name == name ? child : GetTransformByName(child, name);
+            if (found)
+                return found;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// The end condition of that type, named type + "EndCondition"; None (or a type with no class)
+    /// gives the base condition, which never holds.
+    /// </summary>
+    public static GameEndCondition CreateGameEndConditionClass(GameEndConditionType type)
+    {
+        GameEndCondition condition = new GameEndCondition();
+        CreateInstanceToString<GameEndCondition>(ref condition, type + "EndCondition");
+        return condition;
+    }
+
+    /// <summary>
+    /// The unit's picture at that grade: "{index name}_{n}" for the highest image n up to the
+    /// grade that the unit has, e.g. PlayerAttacker with Image1 and Image2 at grade 4 gives
+    /// "PlayerAttacker_2".
+    /// </summary>
+    public static string FindEvolutionImage(UnitScript unitScript, int grade)
+    {
+        int image = 1;
+        for (int i = 1; i < grade && i < unitScript._haveImage.Length; i++)
+        {
+            if (unitScript._haveImage[i])
+                image = i + 1;
+        }
+        return string.Format("{0}_{1}", unitScript._unitIndexName, image);
+    }
+    #endregion
+    // 전투.
+
     // 레벨 상한: 등급마다 10, 1등급이 20.
     public static int GetMaxLevel(UnitSaveData saveData)
     {
