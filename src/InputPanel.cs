@@ -3,13 +3,14 @@ using UnityEngine;
 /// <summary>
 /// The name input of the town: it shows the title it is given, and OK applies the typed value to
 /// what the info names (the player name) and sends CompleteInputPanel; whoever opened it closes it.
+/// Opened with no info (the info panel's name edit), it asks for the player name.
 /// </summary>
 public class InputPanel : GuiPanel
 {
     public CustomLabel m_title;
     public UIInput m_input;
 
-    InputBoxInfo m_inputInfo = new InputBoxInfo();
+    InputBoxInfo m_inputInfo = new InputBoxInfo() { _inputIndex = InputBoxIndex.PlayerName, _title = string.Empty };
 
     public void SetInputBoxInfo(InputBoxInfo info)
     {

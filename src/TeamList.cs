@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// One teammate of the team list: its name on its button.
+/// One teammate of the team list: its name on its button, which picks it on the team screen.
 /// </summary>
 public class TeamList : MonoBehaviour
 {
@@ -13,5 +13,10 @@ public class TeamList : MonoBehaviour
 	{
 		unitScript = ScriptManager.Instance.GetUnitScript(unitIndex);
 		m_button.m_text.SetText(unitScript._unitName);
+	}
+
+	public void SelectUnit()
+	{
+		TeammatePanel.Instance.TeamSelect(unitScript._unitIndex);
 	}
 }

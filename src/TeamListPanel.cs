@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The list of teammates on the team screen: one entry a teammate, the practice teammate last.
+/// The list of the team screen: one entry a teammate, then the met units that can be made by
+/// combination and are not on the team yet, the practice teammate last. An entry picks its unit.
 /// </summary>
 public class TeamListPanel : GuiPanel
 {
@@ -14,8 +15,11 @@ public class TeamListPanel : GuiPanel
         Refresh();
     }
 
+    // 하위 패널이 열려 있는 동안 다른 팀원을 고를 수 없다. Refresh 가 목록을 새로 만들면 풀린다.
     public void LockPanel()
     {
+        foreach (Transform child in m_teamListGrid.transform)
+            child.GetComponent<TeamList>().m_button.SetEnable(false);
     }
 
     public void Refresh()
@@ -29,6 +33,11 @@ public class TeamListPanel : GuiPanel
         Util.RemoveGridChild(m_teamListGrid);
 
         List<int> unitList = UserInfo.Instance.teamData.LoadUnitList();
+        foreach (int meetUnit in UserInfo.Instance.teamData.LoadMeetUnitList())
+        {
+            if (ScriptManager.Instance.GetUnitScript(meetUnit)._combination && !unitList.Contains(meetUnit))
+                unitList.Add(meetUnit);
+        }
         if (UserInfo.Instance.teamData.m_nabyData != null)
             unitList.Add(UserInfo.Instance.teamData.m_nabyData.unitIndex);
 

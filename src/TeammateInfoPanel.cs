@@ -214,6 +214,10 @@ public class TeammateInfoPanel : GuiPanel
         switch( msg )
         {
             case ActionEventMessage.CompleteInputPanel :
+                // With no unit shown this panel did not ask for the name and has nothing to redraw.
+                if( m_unitIndex == 0 )
+                    break;
+
                 TownScene.Instance.m_inputPanel.ClosePanel();
 
                 // Rebuilds the panel after name input so the new name from the unit data is shown.

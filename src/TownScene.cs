@@ -49,6 +49,18 @@ public class TownScene : MonoBehaviour
         linkStage.StartAction();
     }
 
+    // 내 정보: 정보 패널이 플레이어 유닛을 경험치와 이름 바꾸기로 보여준다. 뒤로 가기 키가 닫는다.
+    public void OpenPlayerInfo()
+    {
+        m_infoPanel.OpenPanel(IsPlayer);
+        m_infoPanel.SetCharacter(UserInfo.Instance.teamData.LoadPlayerUnitIndex());
+    }
+
+    bool IsPlayer()
+    {
+        return true;
+    }
+
     // 아직 확인하지 않은 진행 중 퀘스트가 있으면 새 퀘스트 표시를 켠다.
     public void CheckNewQuest()
     {

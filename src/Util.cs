@@ -124,9 +124,9 @@ public static class Util
     #region
     /// <summary>
     /// The unit's stats at its level and grade from the balance table. The battle unit (first
-    /// argument) is not read; every caller here passes null.
+    /// argument, null outside a battle) is not read.
     /// </summary>
-    public static UnitStatus CalcStatus(MonoBehaviour unit, TeamIndex teamIndex, int unitIndex, int level, int grade)
+    public static UnitStatus CalcStatus(Unit unit, TeamIndex teamIndex, int unitIndex, int level, int grade)
     {
         UnitStatus status = new UnitStatus();
         status._unitScript = ScriptManager.Instance.GetUnitScript(unitIndex);
@@ -269,6 +269,22 @@ public static class Util
         obj.transform.parent = grid.transform;
         obj.transform.localPosition = Vector3.zero;
         obj.transform.localScale = Vector3.one;
+    }
+
+    /// <summary>
+    /// A button in the grid, named name and showing text; a click calls functionName on target
+    /// with the button's object.
+    /// </summary>
+    public static CustomButton AddGridButton(UIGrid grid, string name, string text, GameObject target, string functionName)
+    {
+        GameObject obj = ResourceManager.Instance.ClonePrefab("CustomButton");
+        obj.name = name;
+        CustomButton button = obj.GetComponent<CustomButton>();
+        button.m_text.SetText(text);
+        button.m_target = target;
+        button.m_functionName = functionName;
+        AddGridChild(obj, grid);
+        return button;
     }
 
     /// <summary>

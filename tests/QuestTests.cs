@@ -221,7 +221,7 @@ public class QuestTests : GameTest
         Assert.Contains("Naby", Screen());
         Click("TeamPanel/TeamList/Grid/Naby");
         m_player.Frames(1);
-        Assert.DoesNotContain("Naby", Screen());
+        Assert.DoesNotContain("Naby", Screen("Town/TeamPanel/TeamList"));
         Assert.Null(User.teamData.m_nabyData);
         Click("TeamPanel/Exit");
         Click("Inven");
