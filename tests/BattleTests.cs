@@ -14,18 +14,6 @@ public class BattleTests : GameTest
     BattleScene Battle { get { return BattleScene.Instance; } }
     Tile[,] Tiles { get { return TileManager.Instance.GetTiles(); } }
 
-    class Recorder : FFMonoBehaviour
-    {
-        public List<ActionEventMessage> m_messages = new List<ActionEventMessage>();
-        public List<object[]> m_params = new List<object[]>();
-
-        public override void OccurEventActionMessage(ActionEventMessage msg, params object[] paramList)
-        {
-            m_messages.Add(msg);
-            m_params.Add(paramList);
-        }
-    }
-
     void Do(params string[] commands)
     {
         foreach (string command in commands)
@@ -60,11 +48,6 @@ public class BattleTests : GameTest
     Unit Unit(string path)
     {
         return m_player.Find("UnitArray/" + path).GetComponent<Unit>();
-    }
-
-    Recorder Record()
-    {
-        return new GameObject("Recorder").AddComponent<Recorder>();
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -50,6 +51,24 @@ public abstract class GameTest : IDisposable
         EngineLoop.Reset();
         PlayerPrefs.Reload();
         m_player.Start(scene);
+    }
+
+    // Every event message the game sends from now on.
+    protected class Recorder : FFMonoBehaviour
+    {
+        public List<ActionEventMessage> m_messages = new List<ActionEventMessage>();
+        public List<object[]> m_params = new List<object[]>();
+
+        public override void OccurEventActionMessage(ActionEventMessage msg, params object[] paramList)
+        {
+            m_messages.Add(msg);
+            m_params.Add(paramList);
+        }
+    }
+
+    protected static Recorder Record()
+    {
+        return new GameObject("Recorder").AddComponent<Recorder>();
     }
 
     static string FindRepo()

@@ -41,16 +41,6 @@ public class SavedStateTests : GameTest
         m_player.Frames(1);
     }
 
-    class Recorder : FFMonoBehaviour
-    {
-        public List<ActionEventMessage> m_messages = new List<ActionEventMessage>();
-
-        public override void OccurEventActionMessage(ActionEventMessage msg, params object[] paramList)
-        {
-            m_messages.Add(msg);
-        }
-    }
-
     [Fact]
     public void FirstStartSetsUpANewPlayerAndTheNextStartFindsIt()
     {
@@ -366,7 +356,7 @@ public class SavedStateTests : GameTest
     public void ADayChangeResetsTheDailyThingsAndEndsAnExpiredVip()
     {
         StartTown();
-        Recorder recorder = new GameObject("Recorder").AddComponent<Recorder>();
+        Recorder recorder = Record();
         User.questData.enableResetDailyQuest = false;
         User.shopData.UseFreeRefreshNum();
         User.shopData.UseCrystalRefreshNum();
