@@ -51,6 +51,14 @@ public class Player
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1]));
                     Frames(1);
                     break;
+                case "wheel":
+                    Input.SetAxis("Mouse ScrollWheel", float.Parse(parts[1], CultureInfo.InvariantCulture));
+                    Frames(1);
+                    break;
+                case "drag":
+                    string[] delta = parts[2].Split(' ');
+                    Drag(int.Parse(parts[1]), float.Parse(delta[0], CultureInfo.InvariantCulture), float.Parse(delta[1], CultureInfo.InvariantCulture));
+                    break;
                 case "wait":
                     Wait(float.Parse(parts[1], CultureInfo.InvariantCulture));
                     break;
@@ -124,6 +132,19 @@ public class Player
         Frames(1);
         Input.HoldMouseButton(0, false);
         Physics.pointed = null;
+    }
+
+    // A drag with a mouse button (0 left, 1 right, 2 middle) over no object: pressed at the middle of
+    // the screen, moved by (dx, dy) pixels in the next frame, then let go.
+    public void Drag(int button, float dx, float dy)
+    {
+        Vector3 start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        Input.mousePosition = start;
+        Input.PressMouseButton(button);
+        Frames(1);
+        Input.mousePosition = start + new Vector3(dx, dy, 0f);
+        Frames(1);
+        Input.HoldMouseButton(button, false);
     }
 
     static void Pick(GameObject go, string value)

@@ -1,6 +1,7 @@
 // The host: plays Unity's part for the game and its tools. It loads a scene view, runs frames at a
 // fixed step and takes the player's input from standard input, one command a line:
-//   click <path> | type <path> <text> | pick <path> <value> | key <KeyCode> | wait <seconds> | show [path] | quit
+//   click <path> | type <path> <text> | pick <path> <value> | key <KeyCode> | wheel <notches>
+//   | drag <button> <dx> <dy> | wait <seconds> | show [path] | quit
 using System;
 using System.Globalization;
 using System.Text;

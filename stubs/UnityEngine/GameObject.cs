@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject (Unity is not available here): components, the active flag
-// with Awake at the first activation, tags, Find and SendMessage.
+// with Awake at the first activation, tags, Find and SendMessage; a destroyed one cannot be reached.
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -10,6 +10,13 @@ namespace UnityEngine
     {
         RequireReceiver,
         DontRequireReceiver,
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
     }
 
     public sealed class GameObject : Object
@@ -46,9 +53,15 @@ namespace UnityEngine
             }
         }
 
+        // Unity's object is gone once destroyed: its transform cannot be reached any more.
         public Transform transform
         {
-            get { return (Transform)m_components[0]; }
+            get
+            {
+                if (m_destroyed)
+                    throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it: " + name);
+                return (Transform)m_components[0];
+            }
         }
 
         public GameObject gameObject

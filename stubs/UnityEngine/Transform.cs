@@ -69,6 +69,15 @@ namespace UnityEngine
             EngineLoop.RefreshActive(gameObject);
         }
 
+        // Its place among its parent's children.
+        public void SetSiblingIndex(int index)
+        {
+            if (m_parent == null)
+                return;
+            m_parent.m_children.Remove(this);
+            m_parent.m_children.Insert(System.Math.Clamp(index, 0, m_parent.m_children.Count), this);
+        }
+
         public void DetachChildren()
         {
             foreach (Transform child in m_children.ToArray())
