@@ -80,8 +80,15 @@ public class EventDirection : DirectionBasic
 
     public override void DirectionEnd()
     {
-        // FinalSetting runs after the base end handling, once per side that has a script.
+        // FinalSetting runs after the base end handling, once per side that has a script, and only
+        // after a play: a cue that has not played (the editor ends its keys before each preview)
+        // has nothing to settle.
+        bool played = m_play;
         base.DirectionEnd();
+        if( played == false )
+        {
+            return;
+        }
 
         if( m_attackerEvent != null )
         {

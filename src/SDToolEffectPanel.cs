@@ -91,7 +91,7 @@ public class SDToolEffectPanel : FFMonoBehaviour
 	{
 		// Fills the grid with one button per prefab in the Fx and BuffFx folders. The button name
 		// carries the prefab name, which EffectButtonClick reads back.
-		Object[] objList = Resources.LoadAll("Prefabs/BattlePrefab/Fx/");
+		Object[] objList = Resources.LoadAll("Prefab/BattlePrefab/Fx/");
 		for(int i = 0; i<objList.Length; ++i)
 		{
 			// Assumes every asset in these folders is a GameObject; any other asset type gives
@@ -115,7 +115,7 @@ public class SDToolEffectPanel : FFMonoBehaviour
 			el.onClick += EffectButtonClick;
 		}
 		
-		objList = Resources.LoadAll("Prefabs/BattlePrefab/BuffFx/");
+		objList = Resources.LoadAll("Prefab/BattlePrefab/BuffFx/");
 		for(int i = 0; i<objList.Length; ++i)
 		{
 			GameObject obj = objList[i] as GameObject;

@@ -56,7 +56,7 @@ public class STBuffInfo : FFMonoBehaviour
 		m_effectList.items.Add( string.Empty );
 		// Every prefab under this Resources path is listed by name; the foreach cast throws if a
 		// loaded asset is not a GameObject.
-		UnityEngine.Object[] bufffx = Resources.LoadAll("Prefabs/BattlePrefab/BuffFx");
+		UnityEngine.Object[] bufffx = Resources.LoadAll("Prefab/BattlePrefab/BuffFx");
 		foreach (GameObject fx in bufffx)
 		{
 			m_effectList.items.Add( fx.name );

@@ -46,8 +46,9 @@ public class SkillManager : FFMonoBehaviour
 	}
 
 	// 공격 태그: 이 스킬이 맞은 뒤 연결 스킬로 target(없으면 같은 대상)을 이어서 공격한다.
+	// 쓰는 스킬이 없으면 (연출 편집기의 미리보기) 이을 것도 없다.
 	public void SetAttackTag(Unit target) {
-		if(m_skillScript._connectionSkill == string.Empty) return;
+		if(m_skillScript == null || m_skillScript._connectionSkill == string.Empty) return;
 
 		m_tagSkill = ScriptManager.Instance.GetSkillScriptBySkillIndexName(m_skillScript._connectionSkill);
 		m_tagTarget = target != null ? target : m_defender;
