@@ -42,8 +42,8 @@ public class EffectDirection : DirectionBasic
 
     public override void Play()
     {
-        // The clone is parented to the holder, so destroying the holder in Release or DirectionEnd
-        // also removes the effect.
+        // The clone is parented to the holder, so destroying the holder in Release also removes
+        // the effect.
         m_effect = ResourceManager.Instance.ClonePrefab(m_effectName);
 
         if (m_effect == null)
@@ -130,8 +130,9 @@ public class EffectDirection : DirectionBasic
         }
     }
 
+    // Only the effect goes; the holder stays, for the editor plays its keys again, until Release.
     public override void DirectionEnd()
     {
-        GameObject.Destroy(m_effectPosObject);
+        GameObject.Destroy(m_effect);
     }
 }

@@ -34,8 +34,8 @@ public class SDToolControllerPanel : FFMonoBehaviour
 	public bool m_play;
 
 	/// <summary>
-	/// Kept sorted by each direction's value through ListSort after every add, so saving writes the
-	/// entries in time order.
+	/// Kept sorted by each direction's value through ListSort after every add and edit, so saving
+	/// writes the entries in time order.
 	/// </summary>
 	public List<DirectionInfo> m_directionList = new List<DirectionInfo>();
 	List<DirectionInfo> m_sortList = new List<DirectionInfo>(); 
@@ -340,9 +340,9 @@ public class SDToolControllerPanel : FFMonoBehaviour
 					docuElement.SetAttribute("Value", string.Format("{0}", d.GetValue()));
 					docuElement.SetAttribute("AttachIndex", string.Format("{0}", d.m_attachIndex));
 					docuElement.SetAttribute("EffectName", d.m_effectName);
-					docuElement.SetAttribute("PosX", string.Format("{0}", d.m_effectPosObject.transform.localPosition.x));
-					docuElement.SetAttribute("PosY", string.Format("{0}", d.m_effectPosObject.transform.localPosition.y));
-					docuElement.SetAttribute("PosZ", string.Format("{0}", d.m_effectPosObject.transform.localPosition.z));
+					docuElement.SetAttribute("PosX", string.Format("{0}", d.m_localPos.x));
+					docuElement.SetAttribute("PosY", string.Format("{0}", d.m_localPos.y));
+					docuElement.SetAttribute("PosZ", string.Format("{0}", d.m_localPos.z));
 					rootNode.AppendChild( docuElement );
 				}break;
 				case DirectionIndex.Event:
@@ -690,8 +690,8 @@ public class SDToolControllerPanel : FFMonoBehaviour
 			DirectionInfo info = m_directionList[i];
 			if(info.gameObject == gameObject)
 			{
-				// Only the marker object is destroyed here, and the direction is not released
-				// first the way Reset does.
+				// The direction is released first, as Reset does, then its marker destroyed.
+				info._basic.Release();
 				GameObject.Destroy(info.gameObject);
 				m_directionList.RemoveAt(i);
 				break;
@@ -707,6 +707,9 @@ public class SDToolControllerPanel : FFMonoBehaviour
 			if(info.gameObject == gameObject)
 			{
 				info._basic.EditDirection();
+				// A trail key takes the slider's time: its marker moves there, the list is sorted.
+				info.Init(m_effectSlider, info.transform.parent.GetComponent<UISlider>(), info._basic.GetValue());
+				ListSort();
 				break;
 			}
 		}

@@ -29,6 +29,8 @@ public class SDToolEffectPanel : FFMonoBehaviour
 	public void EffectSelect()
 	{
 		m_effectListPanel.gameObject.SetActive(true);
+		// The list is filled anew each time, so one opened twice holds each effect once.
+		Util.RemoveGridChild(m_effectListGrid);
 		SetEffectButton();
 	}
 	

@@ -46,12 +46,13 @@ public class SkillDirectionManager : FFMonoBehaviour {
 				}
 			}
 
-            // Finishing calls DirectionEnd on every cue, empties the list and resets time, so the
-            // next SetDirection starts from an empty list at zero.
+            // Finishing calls DirectionEnd on every cue and releases its objects, empties the list
+            // and resets time, so the next SetDirection starts from an empty list at zero.
             if(isEnd == true) {
 				m_directionEnd = true;
 				for(int i = 0; i < m_directionList.Count; ++i) {
 					m_directionList[i].DirectionEnd();
+					m_directionList[i].Release();
 				}
 				m_directionList.Clear();
 

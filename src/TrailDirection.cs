@@ -44,7 +44,10 @@ public class TrailDirection : DirectionBasic
         }
 
         SetPrevDirection(null);
-        List<DirectionBasic> directionList = SkillDirectionManager.Instance.m_directionList;
+        // In the direction editor the steps are the editor's keys.
+        List<DirectionBasic> directionList = SDToolControllerPanel.Instance
+            ? SDToolControllerPanel.Instance.m_directionList.ConvertAll(info => info._basic)
+            : SkillDirectionManager.Instance.m_directionList;
         bool find = false;
         // Searches backwards; only steps of the same hand placed before this one in the list are
         // considered, and the nearest of them becomes the previous step.
@@ -208,8 +211,7 @@ public class TrailDirection : DirectionBasic
 
     public override void DirectionEnd()
     {
-        // Ending the step destroys both pose objects, so a later step that reads m_targetObject
-        // after this ends gets a destroyed object.
-        Release();
+        // The pose objects stay, for the editor plays its keys again; Release destroys them.
+        base.DirectionEnd();
     }
 }

@@ -538,4 +538,23 @@ public class BattleTests : GameTest
         Do("wait 0.2");
         Assert.True(direction.IsEnd());
     }
+
+    [Fact]
+    public void ADirectionSavedInTheEditorAfterAPreviewPlaysTheSameInTheBattle()
+    {
+        m_player.Start("SDToolScene");
+        Do("type UI/File/Name NormalAttack", "click UI/File/Load", "click UI/Controller/Play", "wait 1.5",
+            "pick UI/Controller/Effect 0.75", "click UI/Controller/AddEffect", "click UI/EffectPanel/EffectSelect",
+            "click UI/EffectPanel/List/Grid/FxBolt01", "click UI/EffectPanel/Defender", "click UI/File/Save");
+        EngineLoop.Reset();
+        StartBattle("Stage1_1");
+        Unit("PlayerAttacker").MoveTo(Tiles[1, 0]);
+        Do("click UI/EndConditionPanel/OK", "wait 0.1", "click UnitArray/Wolf");
+        Assert.Equal(9, SkillDirectionManager.Instance.m_directionList.Count);
+        // The slash at its offset over the wolf, then the bolt added in the editor.
+        Do("wait 0.55");
+        Assert.True(m_player.Find("FxSlash01/FxSlash01(Clone)").transform.position == Tiles[1, 5].pos + new Vector3(0f, 0.7f, 0f));
+        Do("wait 0.25");
+        Assert.True(m_player.Find("FxBolt01/FxBolt01(Clone)").transform.position == Tiles[1, 5].pos + new Vector3(0f, 0.5f, 0f));
+    }
 }
