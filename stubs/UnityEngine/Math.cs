@@ -179,6 +179,11 @@ namespace UnityEngine
         {
             return HashCode.Combine(x, y, z, w);
         }
+
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+        }
     }
 
     public struct Color
