@@ -314,6 +314,18 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void BattleChatPlaysItsLinesBeforeTheScriptGoesOn()
+    {
+        StartBattle("Stage1_3");
+        Unit("Knight").SetDamage(9999, Unit("PlayerAttacker"));
+        Do("wait 1", "click UI/TalkDialog");
+        Assert.Contains("Name \"기사\"\n  Chat \"으윽... 내가 지다니.\"", m_player.Show("UI/TalkDialog"));
+        Assert.False(Battle.IsVictory());
+        Do("click UI/TalkDialog", "wait 1", "click UI/TalkDialog", "click UI/TalkDialog", "wait 1");
+        Assert.True(Battle.IsVictory());
+    }
+
+    [Fact]
     public void EndConditionsLoseFirstAndRestraintNeedsALivingEnemy()
     {
         StartBattle("Stage1_3");
