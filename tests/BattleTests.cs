@@ -297,6 +297,18 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void BattleChatPlaysItsLinesBeforeTheScriptGoesOn()
+    {
+        StartBattle("Stage1_3");
+        Unit("Knight").SetDamage(9999, Unit("PlayerAttacker"));
+        Do("wait 1", "click UI/TalkDialog");
+        Assert.Contains("Name \"기사\"\n  Chat \"으윽... 내가 지다니.\"", m_player.Show("UI/TalkDialog"));
+        Assert.False(Battle.IsVictory());
+        Do("click UI/TalkDialog", "wait 1", "click UI/TalkDialog", "click UI/TalkDialog", "wait 1");
+        Assert.True(Battle.IsVictory());
+    }
+
+    [Fact]
     public void EndConditionsLoseFirstAndRestraintNeedsALivingEnemy()
     {
         StartBattle("Stage1_3");
@@ -520,5 +532,24 @@ public class BattleTests : GameTest
         Assert.False(direction.IsEnd());
         Do("wait 0.2");
         Assert.True(direction.IsEnd());
+    }
+
+    [Fact]
+    public void ADirectionSavedInTheEditorAfterAPreviewPlaysTheSameInTheBattle()
+    {
+        m_player.Start("SDToolScene");
+        Do("type UI/File/Name NormalAttack", "click UI/File/Load", "click UI/Controller/Play", "wait 1.5",
+            "pick UI/Controller/Effect 0.75", "click UI/Controller/AddEffect", "click UI/EffectPanel/EffectSelect",
+            "click UI/EffectPanel/List/Grid/FxBolt01", "click UI/EffectPanel/Defender", "click UI/File/Save");
+        EngineLoop.Reset();
+        StartBattle("Stage1_1");
+        Unit("PlayerAttacker").MoveTo(Tiles[1, 0]);
+        Do("click UI/EndConditionPanel/OK", "wait 0.1", "click UnitArray/Wolf");
+        Assert.Equal(9, SkillDirectionManager.Instance.m_directionList.Count);
+        // The slash at its offset over the wolf, then the bolt added in the editor.
+        Do("wait 0.55");
+        Assert.True(m_player.Find("FxSlash01/FxSlash01(Clone)").transform.position == Tiles[1, 5].pos + new Vector3(0f, 0.7f, 0f));
+        Do("wait 0.25");
+        Assert.True(m_player.Find("FxBolt01/FxBolt01(Clone)").transform.position == Tiles[1, 5].pos + new Vector3(0f, 0.5f, 0f));
     }
 }
