@@ -451,3 +451,8 @@ public delegate void DelegateSkillExit();
 
 // 전투의 배치 아이콘에서 유닛을 고를 때.
 public delegate void DelegateUnitSelect(int unitIndex);
+
+// 연구소의 룬 아이콘을 누를 때: 누른 아이콘과 그 룬의 보관함 번호.
+public delegate void ClickEnhanceRuneIcon(EnhanceRuneIcon currIcon, int arrayIndex);
+// 아이템 아이콘을 누를 때.
+public delegate void ClickItemIcon(ItemIcon currIcon);

@@ -110,6 +110,12 @@ public static class Util
         return UnityEngine.Random.Range(min, max + 1);
     }
 
+    // min 이상 max 이하.
+    public static float GetRandomFloatValue(float min, float max)
+    {
+        return UnityEngine.Random.Range(min, max);
+    }
+
     /// <summary>
     /// True with the given chance in percent, e.g. 5.0f succeeds about once in twenty calls.
     /// </summary>
@@ -255,6 +261,12 @@ public static class Util
 
     // 스탯 이름.
     public static string StatusIndexToString(StatusIndex index)
+    {
+        return ScriptManager.Instance.GetText(index.ToString());
+    }
+
+    // 룬 능력치 이름. 스탯과 같은 글을 쓴다.
+    public static string StatusIndexToString(EnhanceStatusIndex index)
     {
         return ScriptManager.Instance.GetText(index.ToString());
     }

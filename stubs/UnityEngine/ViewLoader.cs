@@ -3,6 +3,7 @@
 // element is named after its type and its attributes set public fields and properties. A value for a
 // UnityEngine.Object field is a path from the view's root ("." = the root, "A/B" = a child; in a scene
 // the path starts with a root's name) and binds that object or its component of the field's type.
+// <GameObject name prefab="Name"> places a copy of Resources/Prefab/Name.xml.
 // NGUI event lists take "path:Method". Arrays and lists are comma-separated.
 using System;
 using System.Collections;
@@ -50,7 +51,10 @@ namespace UnityEngine
 
         static GameObject BuildObject(XElement element, GameObject parent, List<Binding> bindings)
         {
-            GameObject go = new GameObject((string)element.Attribute("name") ?? "GameObject", true);
+            // A prefab placed in the view (Unity's prefab instance) brings that prefab's objects.
+            string prefab = (string)element.Attribute("prefab");
+            GameObject go = prefab != null ? Build(XElement.Load(Path.Combine(Resources.Folder, "Prefab", prefab + ".xml")), false) : new GameObject("GameObject", true);
+            go.name = (string)element.Attribute("name") ?? go.name;
             if (parent != null)
                 go.transform.SetParent(parent.transform, false);
             go.m_activeSelf = (string)element.Attribute("active") != "false";
