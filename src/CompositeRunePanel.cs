@@ -287,6 +287,8 @@ public class CompositeRunePanel : GuiPanel
 
             m_goldIcon.SetNum(0);
             m_soulIcon.SetNum(0);
+            m_goldIcon.LackAsset(false);
+            m_soulIcon.LackAsset(false);
         }
 
         // Clears the selection mark on the matching list icon; the slot and list icons share the
@@ -301,9 +303,6 @@ public class CompositeRunePanel : GuiPanel
                 break;
             }
         }
-
-        m_goldIcon.SetNum(0);
-        m_soulIcon.SetNum(0);
 
         m_compositeButton.SetEnable(false);
 
@@ -326,9 +325,10 @@ public class CompositeRunePanel : GuiPanel
         // The result panel is opened before m_compositeRune is reset below.
         LaboratoryPanel.Instance.m_gainEnhanceRunePanel.OpenPanel(m_compositeRune);
 
+        // Each slot is emptied as a cancel does, which also frees the grade and clears the cost.
         for (int i = 0; i < m_materialList.Length; i++)
         {
-            m_materialList[i].Reset();
+            EnhanceCancelMaterial(m_materialList[i], m_materialList[i]._arrayIndex);
         }
 
         // The list is rebuilt because the consumed runes no longer exist in the rune data.

@@ -191,6 +191,8 @@ public class EvolutionRunePanel : GuiPanel
         // Only the clicked slot is reset; if the main rune is removed, the next pick fills the
         // main slot again.
         currIcon.Reset();
+        if (currIcon == m_mainmaterial)
+            m_mainMaterialStatus.SetActive(false);
 
         if (GetNumSetting() == 0)
         {
@@ -293,7 +295,7 @@ public class EvolutionRunePanel : GuiPanel
             m_materialList[i].Reset();
         }
 
-        m_mainmaterial.Reset();
+        EnhanceCancelMaterial(m_mainmaterial, m_mainmaterial._arrayIndex);
         Util.RemoveGridChild(m_enhanceRuneGrid);
         Util.ResetDragPanelPosition(m_dragPanel);
         SettingEnhanceRuneList(m_enhanceRuneGrid, m_clickMaterialIcon);
@@ -327,6 +329,10 @@ public class EvolutionRunePanel : GuiPanel
             {
                 continue;
             }
+
+            // A rune whose item has no next grade (EnhanceRune3, Highest) has nothing to evolve into.
+            if (ScriptManager.Instance.GetItemScript(saveData._itemIndex)._nextGradeItem == 0)
+                continue;
 
             string key = Util.StatusIndexToString(saveData._mainStatus[0]._status);
 
