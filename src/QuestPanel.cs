@@ -29,14 +29,8 @@ public class QuestPanel : GuiPanel
 
 	private void AddQuest(QuestScript script)
 	{
-		GameObject obj = ResourceManager.Instance.ClonePrefab("CustomButton");
-		obj.name = script._questIndexName;
-		CustomButton button = obj.GetComponent<CustomButton>();
+		CustomButton button = Util.AddGridButton(m_questGrid, script._questIndexName, script._questName, gameObject, "SelectQuest");
 		button.m_buttonIndex = "QuestList";
-		button.m_target = gameObject;
-		button.m_functionName = "SelectQuest";
-		button.m_text.SetText(script._questName);
-		Util.AddGridChild(obj, m_questGrid);
 	}
 
 	// 목록의 퀘스트를 골랐다. 버튼 이름이 퀘스트 인덱스 이름이다.
