@@ -259,14 +259,8 @@ public static class Util
         return numPlaceholder != numArgument;
     }
 
-    // 스탯 이름.
-    public static string StatusIndexToString(StatusIndex index)
-    {
-        return ScriptManager.Instance.GetText(index.ToString());
-    }
-
-    // 룬 능력치 이름. 스탯과 같은 글을 쓴다.
-    public static string StatusIndexToString(EnhanceStatusIndex index)
+    // 스탯(StatusIndex)과 룬 능력치(EnhanceStatusIndex)의 이름. 둘은 같은 글을 쓴다.
+    public static string StatusIndexToString(Enum index)
     {
         return ScriptManager.Instance.GetText(index.ToString());
     }
