@@ -400,7 +400,6 @@ namespace UnityEngine
                 if (!root.m_dontDestroyOnLoad)
                     DestroyNow(root);
             }
-            SceneManagement.SceneManager.s_activeScene = sceneName;
             ViewLoader.BuildScene(sceneName);
         }
 

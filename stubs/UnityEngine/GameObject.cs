@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject (Unity is not available here): components, the active flag
-// with Awake at the first activation, tags, Find and SendMessage; a destroyed one cannot be reached.
+// with Awake at the first activation, tags and SendMessage; a destroyed one cannot be reached.
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -138,24 +138,6 @@ namespace UnityEngine
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        // Finds an active object by a path of names from a root ("Root/Panel/Button"), or by its
-        // name at any depth.
-        public static GameObject Find(string path)
-        {
-            path = path.TrimStart('/');
-            foreach (GameObject go in EngineLoop.AllObjects(false))
-            {
-                if (path.Contains('/') ? EngineLoop.FindPath(new[] { go.transform.root.gameObject }, path) == go : go.name == path)
-                    return go;
-            }
-            return null;
         }
     }
 }

@@ -74,14 +74,5 @@ namespace UnityEngine
                 return clone.GetComponent(component.GetType());
             return clone;
         }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object clone = Instantiate(original);
-            GameObject go = clone as GameObject ?? ((Component)clone).gameObject;
-            go.transform.position = position;
-            go.transform.rotation = rotation;
-            return clone;
-        }
     }
 }

@@ -25,10 +25,6 @@ namespace UnityEngine
         public virtual int height { get { return m_height; } }
     }
 
-    public class Texture2D : Texture
-    {
-    }
-
     public class AudioClip : Object
     {
     }
@@ -165,9 +161,7 @@ namespace UnityEngine
         static Object Placeholder(string name, Type type)
         {
             Object placeholder = null;
-            if (typeof(Texture).IsAssignableFrom(type))
-                placeholder = (Object)Activator.CreateInstance(type == typeof(Texture) ? typeof(Texture2D) : type);
-            else if (type == typeof(AudioClip) || type == typeof(Material))
+            if (type == typeof(Texture) || type == typeof(AudioClip) || type == typeof(Material))
                 placeholder = (Object)Activator.CreateInstance(type);
             if (placeholder != null)
                 placeholder.name = name;

@@ -17,11 +17,6 @@ namespace UnityEngine
             output.WriteLine("[log] " + message);
         }
 
-        public static void LogWarning(object message)
-        {
-            output.WriteLine("[warning] " + message);
-        }
-
         public static void LogError(object message)
         {
             output.WriteLine("[error] " + message);
@@ -132,11 +127,6 @@ namespace UnityEngine
         public static void DeleteAll()
         {
             Values.Clear();
-            Write();
-        }
-
-        public static void Save()
-        {
             Write();
         }
 

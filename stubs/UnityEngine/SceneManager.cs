@@ -28,20 +28,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
-        internal static string s_activeScene = string.Empty;
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = s_activeScene };
-        }
-
         public static void LoadScene(string sceneName)
         {
             LoadSceneAsync(sceneName).progress = 0.9f;
