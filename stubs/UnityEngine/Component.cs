@@ -63,28 +63,13 @@ namespace UnityEngine
         }
     }
 
+    // A routine that goes on a step a frame; the scripts' routines yield null.
     public class Coroutine
     {
         internal MonoBehaviour m_owner;
-        internal Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
-        internal object m_wait;
-        internal float m_waitUntil;
+        internal IEnumerator m_routine;
         internal bool m_done;
         internal int m_steppedFrame;
-    }
-
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float m_seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            m_seconds = seconds;
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -92,26 +77,15 @@ namespace UnityEngine
         internal bool m_started;
         internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            return EngineLoop.StartCoroutine(this, routine);
-        }
-
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo method = EngineLoop.FindMethod(GetType(), methodName, value);
+            MethodInfo method = EngineLoop.FindMethod(GetType(), methodName, null);
             if (method == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started on " + name);
                 return null;
             }
-            object[] args = method.GetParameters().Length == 0 ? null : new object[] { value };
-            return EngineLoop.StartCoroutine(this, (IEnumerator)method.Invoke(this, args));
+            return EngineLoop.StartCoroutine(this, (IEnumerator)method.Invoke(this, null));
         }
     }
 

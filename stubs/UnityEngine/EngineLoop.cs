@@ -113,9 +113,7 @@ namespace UnityEngine
             object[] args = method.GetParameters().Length == 0 ? null : new object[] { value };
             try
             {
-                object result = method.Invoke(component, args);
-                if (result is IEnumerator routine && component is MonoBehaviour behaviour)
-                    StartCoroutine(behaviour, routine);
+                method.Invoke(component, args);
             }
             catch (TargetInvocationException e)
             {
@@ -223,8 +221,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine coroutine = new Coroutine { m_owner = owner };
-            coroutine.m_stack.Push(routine);
+            Coroutine coroutine = new Coroutine { m_owner = owner, m_routine = routine };
             owner.m_coroutines.Add(coroutine);
             Step(coroutine);
             return coroutine;
@@ -242,25 +239,8 @@ namespace UnityEngine
             coroutine.m_steppedFrame = Time.frameCount;
             try
             {
-                while (coroutine.m_stack.Count > 0)
-                {
-                    IEnumerator top = coroutine.m_stack.Peek();
-                    if (!top.MoveNext())
-                    {
-                        coroutine.m_stack.Pop();
-                        continue;
-                    }
-                    object wait = top.Current;
-                    if (wait is IEnumerator nested)
-                    {
-                        coroutine.m_stack.Push(nested);
-                        continue;
-                    }
-                    coroutine.m_wait = wait;
-                    if (wait is WaitForSeconds seconds)
-                        coroutine.m_waitUntil = Time.time + seconds.m_seconds;
+                if (coroutine.m_routine.MoveNext())
                     return;
-                }
             }
             catch (Exception e)
             {
@@ -268,21 +248,6 @@ namespace UnityEngine
             }
             coroutine.m_done = true;
             coroutine.m_owner.m_coroutines.Remove(coroutine);
-        }
-
-        static bool IsWaiting(Coroutine coroutine)
-        {
-            switch (coroutine.m_wait)
-            {
-                case WaitForSeconds _:
-                    return Time.time < coroutine.m_waitUntil;
-                case AsyncOperation operation:
-                    return !operation.isDone;
-                case Coroutine other:
-                    return !other.m_done;
-                default:
-                    return false;
-            }
         }
 
         internal static void QueueDestroy(Object obj)
@@ -321,7 +286,7 @@ namespace UnityEngine
                     continue;
                 foreach (Coroutine coroutine in behaviour.m_coroutines.ToArray())
                 {
-                    if (!coroutine.m_done && coroutine.m_steppedFrame != Time.frameCount && !IsWaiting(coroutine))
+                    if (!coroutine.m_done && coroutine.m_steppedFrame != Time.frameCount)
                         Step(coroutine);
                 }
             }

@@ -3,7 +3,7 @@
 // reports progress over a few frames up to 0.9, then builds it and is done.
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal string m_sceneName;
 
