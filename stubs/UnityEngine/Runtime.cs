@@ -141,8 +141,6 @@ namespace UnityEngine
     {
         None,
         Escape,
-        Return,
-        Space,
         Delete,
     }
 
