@@ -79,19 +79,14 @@ namespace UnityEngine
 
         static Type FindType(string typeName)
         {
+            // The game's scripts and the stand-ins are one assembly.
             if (s_types == null)
             {
                 s_types = new Dictionary<string, Type>();
-                foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (Type type in typeof(ViewLoader).Assembly.GetTypes())
                 {
-                    Type[] types;
-                    try { types = assembly.GetTypes(); }
-                    catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, t => t != null); }
-                    foreach (Type type in types)
-                    {
-                        if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                            s_types[type.Name] = type;
-                    }
+                    if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+                        s_types[type.Name] = type;
                 }
             }
             if (!s_types.TryGetValue(typeName, out Type found))
