@@ -50,11 +50,11 @@ namespace UnityEngine
         }
     }
 
-    // Keys and values are kept in PlayerPrefs.txt under persistentDataPath, written at each change.
+    // Keys and values are kept in PlayerPrefs.txt under persistentDataPath, read at the first call
+    // (again after Reload) and written at each change.
     public static class PlayerPrefs
     {
         static Dictionary<string, string> s_values;
-        static string s_loadedFrom;
 
         static string FilePath
         {
@@ -65,13 +65,12 @@ namespace UnityEngine
         {
             get
             {
-                if (s_values == null || s_loadedFrom != FilePath)
+                if (s_values == null)
                 {
-                    s_loadedFrom = FilePath;
                     s_values = new Dictionary<string, string>();
-                    if (File.Exists(s_loadedFrom))
+                    if (File.Exists(FilePath))
                     {
-                        foreach (string line in File.ReadAllLines(s_loadedFrom))
+                        foreach (string line in File.ReadAllLines(FilePath))
                         {
                             int tab = line.IndexOf('\t');
                             if (tab > 0)
