@@ -77,6 +77,11 @@ namespace UnityEngine
         internal bool m_started;
         internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return EngineLoop.StartCoroutine(this, routine);
+        }
+
         public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo method = EngineLoop.FindMethod(GetType(), methodName, null);
@@ -85,7 +90,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started on " + name);
                 return null;
             }
-            return EngineLoop.StartCoroutine(this, (IEnumerator)method.Invoke(this, null));
+            return StartCoroutine((IEnumerator)method.Invoke(this, null));
         }
     }
 
