@@ -455,7 +455,7 @@ public class BattleMapTool : FFMonoBehaviour
         m_tileArray = null;
         m_verticalNum = 0;
         m_horizontalNum = 0;
-        m_clickObject = null;
+        ResetObject();
     }
 
     public void Load()

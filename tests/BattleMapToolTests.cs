@@ -193,4 +193,16 @@ public class BattleMapToolTests : GameTest
         Assert.Empty(map.Element("OBJECT").Elements());
         Assert.Equal("Map01", (string)map.Element("BACKGROUND").Attribute("Name"));
     }
+
+    [Fact]
+    public void LoadAndNewCloseThePopupsOfTheDroppedSelection()
+    {
+        Do("click UI/Menu/Load", "click UI/LoadPanel/Grid/Map01", "click Tree01(Clone)", "click Tree01(Clone)",
+            "click UI/Menu/Load", "click UI/LoadPanel/Grid/Stage1_1");
+        Assert.DoesNotContain("ObjectPopup", m_player.Show(null));
+
+        OnTile("Tile0_0", "LevelUp");
+        NewMap(2, 2);
+        Assert.DoesNotContain("TilePopup", m_player.Show(null));
+    }
 }
