@@ -278,6 +278,7 @@ public class STSkillInfo : FFMonoBehaviour
 		{
 			return;
 		}
+		SetData( ref skillScript, m_level );
 
 		BuffData buffData = new BuffData();
 		buffData.Reset();
@@ -285,8 +286,6 @@ public class STSkillInfo : FFMonoBehaviour
 		buffData._targetIndex = (BuffTargetIndex)Enum.Parse(typeof(BuffTargetIndex), m_targetIndexList.value);
 		skillScript._skillLevelData[m_level-1]._buffList.Add( buffData );
 
-		// Rows are rebuilt from data that has not been saved from the form, so unsaved edits in
-		// the existing rows are replaced by their stored values.
 		Util.RemoveGridChild( m_buffListGrid );
 		for (int i = 0; i < skillScript._skillLevelData[m_level-1]._buffList.Count; ++i)
 		{

@@ -135,6 +135,17 @@ public class SkillToolTests : GameTest
     }
 
     [Fact]
+    public void AddingABuffKeepsTheValuesTypedInTheRows()
+    {
+        Play("type " + Row + "/KeepTurn 5", "type " + Row + "/AddStat/Value 21", "pick " + Info + "BuffMessage Gen",
+            "click " + Info + "AddBuff", "click SkillTool/Save");
+
+        BuffData buff = Skill("ShieldWall")._skillLevelData[0]._buffList[0];
+        Assert.Equal(5, buff._keepTurn);
+        Assert.Equal(21f, buff._value);
+    }
+
+    [Fact]
     public void FieldsThatNoBuffPanelCoversSurviveASave()
     {
         File.WriteAllText(SkillFile, File.ReadAllText(SkillFile).Replace("Value=\"10\" KeepTurn", "Value=\"10\" MaxValue=\"9\" KeepTurn"));
