@@ -77,6 +77,21 @@ public class QuestTests : GameTest
         Click(box + "/OK");
     }
 
+    void Escape()
+    {
+        m_player.Command("key Escape", TextWriter.Null);
+    }
+
+    // Tutorial2 runs for a player who has finished Tutorial1 and has the gold it asks for.
+    void Tutorial2Running()
+    {
+        Town(Tutorial1, Daily1);
+        User.invenData.ChangeGold(1000);
+        User.questData.AddReadyQuest(Tutorial2);
+        Quests.CheckQuest();
+        m_player.Frames(1);
+    }
+
     [Fact]
     public void TheSaveGivesTheQuestsReadyOnesRunOneAFrameAndADirectOneStartsItself()
     {
@@ -116,7 +131,7 @@ public class QuestTests : GameTest
         Assert.DoesNotContain("나비예요", talk);
         Click("TalkDialog");
         Assert.Contains("Chat \"안녕하세요, Player님! 저는 나비예요.\"", Screen());
-        m_player.Command("key Escape", TextWriter.Null);
+        Escape();
         Click("TalkDialog");
         m_player.Wait(0.8f);
         Assert.Contains("Character [texture Player_1]\n    Name \"Player\"", Screen());
@@ -171,12 +186,8 @@ public class QuestTests : GameTest
     [Fact]
     public void TheSecondQuestJoinsBranchesFailsAndGuidesOneButtonAtATime()
     {
-        Town(Tutorial1, Daily1);
-        User.invenData.ChangeGold(1000);
+        Tutorial2Running();
         User.invenData.ChangeSoul(100);
-        User.questData.AddReadyQuest(Tutorial2);
-        Quests.CheckQuest();
-        m_player.Frames(1);
         Assert.Contains("NewQuest [New]", Screen());
         Play("Tutorial2");
         Assert.DoesNotContain("NewQuest", Screen());
@@ -237,6 +248,48 @@ public class QuestTests : GameTest
         Assert.Equal(200, Item("Soul"));
         Assert.True(Quests.excuteQuestList.ContainsKey(Tutorial3));
         Assert.DoesNotContain("[exception]", Log);
+    }
+
+    [Fact]
+    public void TheBackKeyLeavesAQuestsTalkChoiceAndGuidedStepsAndTheQuestGoesOn()
+    {
+        Tutorial2Running();
+        Play("Tutorial2");
+        Escape();
+        Talk();
+        m_player.Wait(1.2f);
+        OK("JoinPanel");
+        OK();
+        Escape();
+        Click("SelectButtonPanel/Select1");
+        Talk();
+        m_player.Frames(1);
+        Click("Team");
+        Escape();
+        Click("TeamPanel/TeamList/Grid/Naby");
+        m_player.Frames(1);
+        Click("TeamPanel/Exit");
+        Assert.Contains("Inven [Button]\n    Label \"가방\"\n    ClickButtonEffect(Clone) [Finger]", Screen());
+        Assert.DoesNotContain("[exception]", Log);
+    }
+
+    [Fact]
+    public void QuestsFinishingTogetherShowTheirRewardsOneAfterAnotherEachPaidOnItsOK()
+    {
+        AddTestQuests();
+        Town(Tutorial1);
+        m_player.Frames(1);
+        Talk();
+        Play("TestWait");
+        m_player.Wait(0.2f);
+        Assert.Contains("QuestName \"오늘의 전투\"", Screen());
+        OK("RewardPanel");
+        Assert.Equal(300, Item("Gold"));
+        Assert.Contains("Reward \"골드 10\"", Screen());
+        OK("RewardPanel");
+        m_player.Frames(1);
+        Assert.Equal(310, Item("Gold"));
+        Assert.True(User.questData.IsRemoveQuest(Daily1) && User.questData.IsRemoveQuest(TestWait));
     }
 
     [Fact]
