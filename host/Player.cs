@@ -66,6 +66,7 @@ public class Player
                     output.Write(Show(parts.Length > 1 ? parts[1] : null));
                     break;
                 case "quit":
+                    EngineLoop.Quit();
                     return false;
                 default:
                     output.WriteLine("unknown command: " + parts[0]);

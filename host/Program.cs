@@ -26,8 +26,10 @@ public static class Program
                 continue;
             Console.WriteLine("> " + line);
             if (!player.Command(line, Console.Out))
-                break;
+                return 0;
         }
+        // The end of the input quits too.
+        player.Command("quit", Console.Out);
         return 0;
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's player loop (Unity is not available here). It keeps the scene's objects and
 // runs a frame as Unity does: Start before the first Update, Update, coroutines, LateUpdate, then the
-// objects destroyed during the frame, then a scene load that was asked for. The host calls RunFrame.
+// objects destroyed during the frame, then a scene load that was asked for. The host calls RunFrame,
+// and Quit when the game ends.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -366,6 +367,16 @@ namespace UnityEngine
                     DestroyNow(root);
             }
             ViewLoader.BuildScene(sceneName);
+        }
+
+        // The game is quitting: OnApplicationQuit to every live behaviour, as Unity sends it on exit.
+        public static void Quit()
+        {
+            foreach (MonoBehaviour behaviour in s_behaviours.ToArray())
+            {
+                if (Runs(behaviour))
+                    Invoke(behaviour, "OnApplicationQuit");
+            }
         }
 
         // Clears everything: a new start of the game in the same process (tests).
