@@ -97,6 +97,19 @@ public class UserInfo : MonoBehaviour
         Util.SaveBinaryFormat("LinkAccount", account);
     }
 
+    // 백그라운드로 갈 때와 끝날 때, 연결된 계정이면 클라우드에 저장한다.
+    void OnApplicationPause(bool pause)
+    {
+        if (pause)
+            OnApplicationQuit();
+    }
+
+    void OnApplicationQuit()
+    {
+        if (GetLinkAccount() != null && IsSyncSaveData())
+            GoogleSaveData();
+    }
+
     /// <summary>
     /// Gathers every part's element into one XML document and writes it to the cloud slot.
     /// </summary>
