@@ -54,7 +54,7 @@ public class LoginTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void AndroidMenuStartsLinkedAndLoadsACloudSaveOnlyWithoutALink()
+    public void AndroidMenuResetsOrStartsLinkedWithNothingToLoad()
     {
         SignIn("tester");
         m_player.Start("LoginScene");
@@ -69,17 +69,6 @@ public class LoginTests : GameTest, IDisposable
         m_player.Click("Login/ResetData/Cancel");
         Assert.DoesNotContain("ResetData", Screen());
         ToTown("Login/AndMenu/Start");
-        Assert.Equal("tester", UserInfo.Instance.GetLinkAccount());
-
-        // A cloud save, and a device with nothing linked: Load applies it before the town sets up.
-        UserInfo.Instance.playerData.playerName = "Hero";
-        UserInfo.Instance.GoogleSaveData();
-        PlayerPrefs.DeleteAll();
-        Restart("LoginScene");
-        PlayLogo();
-        Assert.Contains("Load [Button]\n", Screen("Login/AndMenu"));
-        ToTown("Login/AndMenu/Load");
-        Assert.Equal("Hero", UserInfo.Instance.playerData.playerName);
         Assert.Equal("tester", UserInfo.Instance.GetLinkAccount());
     }
 

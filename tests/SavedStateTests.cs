@@ -210,15 +210,18 @@ public class SavedStateTests : GameTest
         Assert.Equal(BattleSpeed.Fast, User.optionData.battleSpeed);
     }
 
-    // The cloud save goes through AndroidManager to the slot of the signed-in account; after a wipe
-    // the login menu's Load brings it back before the town sets it up.
+    // A linked game writes the cloud slot of the signed-in account when it quits; after the
+    // device's PlayerPrefs are lost the login menu's Load brings it back before the town sets it up.
     [Fact]
-    public void CloudSaveAfterAWipeLoadsBackTheSameState()
+    public void QuitWritesTheCloudSlotAndLoadBringsItBackAfterAWipe()
     {
         Environment.SetEnvironmentVariable("GPGS_ACCOUNT", "tester");
         try
         {
-            StartTown();
+            m_player.Start("LoginScene");
+            m_player.Wait(2.2f);
+            m_player.Click("Login/AndMenu/Start");
+            m_player.Wait(2f);
             User.playerData.playerName = "Hero";
             ScriptManager.Instance.SaveLanguageData(LanguageIndex.English);
             User.invenData.ChangeGold(500);
@@ -227,18 +230,18 @@ public class SavedStateTests : GameTest
             User.enhanceRuneData.AddEnhanceRune(11, EnhanceStatusIndex.Evade, EnhanceStatusIndex.Block, ItemGrade.Normal, 2);
             User.stageData.CompleteStage(101, StageDifficult.Normal, 400, 3, false);
             User.questData.AddReadyQuest(3);
-            User.GoogleSaveData();
+            m_player.Command("quit", TextWriter.Null);
             string slot = Path.Combine(Application.persistentDataPath, "CloudSlot_FirstTactics.xml");
+            Assert.Contains("Name=\"Hero\"", File.ReadAllText(slot));
 
-            PlayerPrefs.DeleteAll();
+            File.Delete(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
             Restart("LoginScene");
-            bool loaded = false;
-            AndroidManager.Instance.LoadGame("FirstTactics", result => loaded = result);
-            Assert.True(loaded);
-            AndroidManager.Instance.ProcessLoad();
+            m_player.Wait(2.2f);
+            Assert.Contains("Load [Button]\n", m_player.Show("Login/AndMenu"));
+            m_player.Click("Login/AndMenu/Load");
+            m_player.Wait(2f);
             Assert.Equal("Swordsman", ScriptManager.Instance.GetUnitScript(1)._unitName);
-            SceneManager.LoadScene("TownScene");
-            m_player.Frames(1);
+            Assert.Equal("tester", User.GetLinkAccount());
             Assert.Equal("Hero", User.playerData.playerName);
             Assert.Equal(500, Gold);
             Assert.Equal(18, User.invenData.actionPoint);
@@ -255,7 +258,7 @@ public class SavedStateTests : GameTest
             doc.Save(slot);
             Restart("LoginScene");
             Assert.Equal(LanguageIndex.English, ScriptManager.Instance.languageIndex);
-            AndroidManager.Instance.LoadGame("FirstTactics", result => loaded = result);
+            AndroidManager.Instance.LoadGame("FirstTactics", result => { });
             AndroidManager.Instance.ProcessLoad();
             SceneManager.LoadScene("TownScene");
             m_player.Frames(1);
@@ -276,7 +279,7 @@ public class SavedStateTests : GameTest
     public void WithoutAnAccountThereIsNoCloudSlot()
     {
         StartTown();
-        User.GoogleSaveData();
+        m_player.Command("quit", TextWriter.Null);
         bool loaded = true;
         AndroidManager.Instance.LoadGame("FirstTactics", result => loaded = result);
         Assert.False(loaded);
