@@ -13,6 +13,9 @@ public class TeamListPanel : GuiPanel
     {
         ShowPanel();
         Refresh();
+
+        // 목록은 열릴 때 첫 유닛을 고른다.
+        TeammatePanel.Instance.TeamSelect(m_teamListGrid.transform.childCount == 0 ? 0 : m_teamListGrid.GetChild(0).GetComponent<TeamList>().unitScript._unitIndex);
     }
 
     // 하위 패널이 열려 있는 동안 다른 팀원을 고를 수 없다. Refresh 가 목록을 새로 만들면 풀린다.

@@ -54,6 +54,7 @@ public class TeammateInfoPanel : GuiPanel
     public override void ClosePanel()
     {
         base.ClosePanel();
+        Reset();
     }
 
     public override void UpdateOneSecond()

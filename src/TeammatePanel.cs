@@ -15,6 +15,8 @@ public class TeammatePanel : GuiPanel
     private int m_selectUnitIndex;
 
     public TeamListPanel m_teamListPanel;
+    public CustomButton[] m_teammateButtons;                       // 팀원만 쓰는 버튼: 각성, 승급, 룬, 기술, 강화
+    public CustomButton m_combinationButton;
 
     // 패널 관리
     public StrengthenPanel m_strengthenPanel;
@@ -52,6 +54,9 @@ public class TeammatePanel : GuiPanel
         // always shows stamina and never experience.
         TownScene.Instance.m_infoPanel.OpenPanel(m_isPlayer);
         m_teamListPanel.OpenPanel();
+
+        // 뒤로 가기 키에는 팀 화면이 한 패널이다: 목록과 정보 패널 위에 둔다.
+        FFMonoBehaviourManager.Instance.OpenGuiPanel(this);
     }
 
     public override void ClosePanel()
@@ -62,13 +67,19 @@ public class TeammatePanel : GuiPanel
         m_teamListPanel.ClosePanel();
     }
 
-    // 팀원 선택
+    // 팀원 선택. 0 은 고른 유닛이 없어 버튼을 누를 수 없다는 뜻이다.
     public void TeamSelect(int unitIndex)
     {
-        // Sub-panels read this index, so TeamSelect must run before any Enter method.
+        // Sub-panels read this index; the list picks its first unit when it opens.
         m_selectUnitIndex = unitIndex;
 
-        TownScene.Instance.m_infoPanel.SetCharacter( unitIndex );
+        // 팀에 들지 않은 유닛은 합성만 한다.
+        foreach (CustomButton button in m_teammateButtons)
+            button.SetEnable(UserInfo.Instance.teamData.GetTeamMateByUnitIndex(unitIndex) != null);
+        m_combinationButton.SetEnable(unitIndex != 0);
+
+        if (unitIndex != 0)
+            TownScene.Instance.m_infoPanel.SetCharacter( unitIndex );
     }
 
     // 팀원 편성 패널 종료
@@ -80,7 +91,7 @@ public class TeammatePanel : GuiPanel
     // 각성 패널 진입
     public void RebirthEnter()
     {
-        // Requires save data for the selected unit; a null result throws when .grade is read.
+        // The button is offered only for a teammate, whose save data gives the grade.
         TownScene.Instance.m_rebirthPanel.OpenPanel(m_rebirthExit, m_selectUnitIndex, UserInfo.Instance.teamData.GetTeamMateByUnitIndex(m_selectUnitIndex).grade);
 
         // Each Enter locks the list and each Exit calls Refresh instead of unlocking here.
@@ -121,6 +132,7 @@ public class TeammatePanel : GuiPanel
     {
         m_combinationPanel.ClosePanel();
         m_teamListPanel.Refresh();
+        TeamSelect(m_selectUnitIndex);
     }
 
     // 강화 패널 진입

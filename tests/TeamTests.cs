@@ -68,7 +68,6 @@ public class TeamTests : GameTest
         Team.UseStamina(Knight, 2);
         m_player.Wait(1f);
         Click("Team");
-        Assert.Equal("InfoPanel\n", Show("/InfoPanel"));
         Assert.Contains("TeamList\n      Grid\n        Knight [Button]\n          Label \"기사\"", Show());
 
         Click("TeamPanel/TeamList/Grid/Knight");
@@ -87,6 +86,31 @@ public class TeamTests : GameTest
         Assert.Contains("Value \"100 / 100\"\n    Time \"0초 후 가득\"", Show("/InfoPanel"));
 
         Click("TeamPanel/Exit");
+        Assert.DoesNotContain("TeamPanel", Show());
+        Assert.DoesNotContain("InfoPanel", Show());
+    }
+
+    [Fact]
+    public void RightAfterOpeningTheButtonsActOnTheFirstUnitAndAMetUnitOnlyCombines()
+    {
+        Town();
+        Team.AddMeetUnit(Util.ChangeFromUnitNameToUnitIndex("Dog"));
+        Click("Team");
+        Enter("Strengthen");
+        Assert.Contains("Name \"기사\"\n  Level \"1 (Max : 20)\"", Show("/TeamPanel/StrengthenPanel"));
+        Exit("TeamPanel/StrengthenPanel");
+        Click("TeamPanel/TeamList/Grid/Dog");
+        Assert.Equal(5, Regex.Matches(Show("/TeamPanel"), "disabled").Count);
+        Assert.Contains("Combination [Button]\n", Show("/TeamPanel"));
+        Assert.DoesNotContain("[exception]", Log);
+    }
+
+    [Fact]
+    public void TheBackKeyClosesTheTeamScreenAsItsExitDoes()
+    {
+        Town();
+        Click("Team");
+        m_player.Command("key Escape", new StringWriter());
         Assert.DoesNotContain("TeamPanel", Show());
         Assert.DoesNotContain("InfoPanel", Show());
     }
@@ -269,6 +293,7 @@ public class TeamTests : GameTest
         Assert.Contains("Combination [Button] (disabled)", Show("/TeamPanel/CombinationPanel"));
         Click("TeamPanel/CombinationPanel/Exit");
         Assert.Single(Regex.Matches(Show("/TeamPanel/TeamList"), "Dog"));
+        Assert.DoesNotContain("disabled", Show("/TeamPanel"));
 
         // A unit on the team is not made again, whatever the player has.
         User.invenData.ChangeGold(100000);
