@@ -36,14 +36,25 @@ public class LaboratoryPanel : GuiPanel
         ShowPanel();
     }
 
+    // 연구소를 닫으면 열린 하위 패널도 닫는다.
+    public override void ClosePanel()
+    {
+        base.ClosePanel();
+        m_compositeRunePanel.ClosePanel();
+        m_evolutionRunePanel.ClosePanel();
+    }
+
+    // 하위 패널은 열 때마다 닫기가 앞서야 하므로, 열린 패널은 다시 열지 않는다.
     public void OpenCompositeRune()
     {
-        m_compositeRunePanel.OpenPanel();
+        if (!m_compositeRunePanel.gameObject.activeSelf)
+            m_compositeRunePanel.OpenPanel();
     }
 
     public void OpenEvolutionRune()
     {
-        m_evolutionRunePanel.OpenPanel();
+        if (!m_evolutionRunePanel.gameObject.activeSelf)
+            m_evolutionRunePanel.OpenPanel();
     }
 
     public void OpenGain10EnhanceRune()

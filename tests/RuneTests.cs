@@ -101,6 +101,30 @@ public class RuneTests : GameTest
     }
 
     [Fact]
+    public void ASecondTapAndAReopenListEachRuneOnceWithNothingPicked()
+    {
+        Town();
+        Rune(ItemGrade.Normal, EnhanceStatusIndex.Block, 5);
+        Rune(ItemGrade.Normal, EnhanceStatusIndex.Evade, 3);
+        Rune(ItemGrade.High, EnhanceStatusIndex.Critical, 4);
+        m_player.Click(Lab + "Composite");
+        m_player.Click(Lab + "Composite");
+        Assert.Equal(3, Show(Composite + "Drag").Split("EnhanceRuneIcon(Clone)").Length - 1);
+
+        Pick(Composite, 2);
+        m_player.Click(Lab + "Close");
+        m_player.Click("Town/Laboratory");
+        m_player.Click(Lab + "Composite");
+        string list = Show(Composite + "Drag");
+        Assert.Equal(3, list.Split("EnhanceRuneIcon(Clone)").Length - 1);
+        Assert.DoesNotContain("Select", list);
+        // The High rune starts a composite: no grade is left from before.
+        Pick(Composite, 1);
+        Assert.Equal("", Popup());
+        Assert.Contains("Num \"100000\"", Show(Composite + "Gold"));
+    }
+
+    [Fact]
     public void CompositeRefusesWhatItCannotUseAndMarksWhatThePlayerLacks()
     {
         Town(50000);
