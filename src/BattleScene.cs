@@ -297,12 +297,14 @@ public class BattleScene : FFMonoBehaviour
 
 	/// <summary>
 	/// Victory: stars by the entry units still standing (all 3, half or more 2, else 1), score 100
-	/// a kill, the stage cleared at the chosen difficulty; defeat marks the stage lost. The player's
-	/// and each entry unit's wins or losses count, and CompleteStage or FailStage goes out.
+	/// a kill, the stage cleared at the chosen difficulty and its rewards gained; defeat marks the
+	/// stage lost. The player's and each entry unit's wins or losses count, and CompleteStage or
+	/// FailStage goes out.
 	/// </summary>
 	private void SaveRecord(bool victory) {
 		UserInfo userInfo = UserInfo.Instance;
 		StageData stageData = userInfo.stageData;
+		StageDifficult difficult = ChanceManager.Instance.m_difficult;
 		int numAlive = 0;
 		foreach(UnitIconList icon in m_unitIconList) {
 			if(icon.genUnit != null && !icon.genUnit.IsCurrState(UnitState.DEAD)) numAlive++;
@@ -315,7 +317,11 @@ public class BattleScene : FFMonoBehaviour
 		if(victory) {
 			stageData.numStar = numAlive == m_unitIconList.Count ? 3 : (numAlive * 2 >= m_unitIconList.Count ? 2 : 1);
 			stageData.score = stageData.killDeadScore * 100;
-			stageData.CompleteStage(m_stageScript._stageIndex, ChanceManager.Instance.m_difficult, stageData.score, stageData.numStar, m_stageScript._enableRandom);
+			// CompleteStage 가 읽는 저장 기록으로: 첫 클리어는 그 난이도의 기록이 아직 없을 때, 클리어 보상은 보상 표시가 이번에 처음 켜질 때.
+			CompleteStageSaveData record = stageData.LoadCompleteStageData(m_stageScript._stageIndex);
+			StageDifficultSaveData difData = record == null ? new StageDifficultSaveData() : record._difficultData[(int)difficult];
+			stageData.CompleteStage(m_stageScript._stageIndex, difficult, stageData.score, stageData.numStar, m_stageScript._enableRandom);
+			GainReward(m_stageScript._stageReward[(int)difficult], difData._clearNum == 0, !difData._recieveClearReward && stageData.IsRecieveClearReward(m_stageScript._stageIndex, difficult));
 			userInfo.playerData.numVictory++;
 			FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.CompleteStage);
 		}
@@ -323,6 +329,36 @@ public class BattleScene : FFMonoBehaviour
 			userInfo.playerData.numLose++;
 			FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.FailStage);
 		}
+	}
+
+	// 이긴 스테이지의 보상: 드롭의 골드와 소울, 확률로 드롭 표의 비율로 뽑은 등급의 아이템 하나, 확정 등급마다 아이템 하나.
+	private void GainReward(StageRewardScript reward, bool firstClear, bool clearReward) {
+		InvenData invenData = UserInfo.Instance.invenData;
+		if(firstClear) invenData.GainItem(reward._firstClearReward);
+		if(clearReward) invenData.GainItem(reward._clearReward);
+		invenData.ChangeGold((int)reward._dropAssets._gold);
+		invenData.ChangeSoul((int)reward._dropAssets._soul);
+		if(Util.IsSuccessChance(reward._dropAssets._chance)) GainDropItem(DrawDropType(reward._dropAssets._dropTable));
+		foreach(ItemDropType dropType in reward._surelyDropItemList) GainDropItem(dropType);
+	}
+
+	private ItemDropType DrawDropType(Dictionary<ItemDropType, float> dropTable) {
+		float total = 0f;
+		foreach(float chance in dropTable.Values) total += chance;
+		float value = Util.GetRandomFloatValue(0f, total);
+		ItemDropType dropType = ItemDropType.None;
+		foreach(KeyValuePair<ItemDropType, float> drop in dropTable) {
+			dropType = drop.Key;
+			if(value < drop.Value) break;
+			value -= drop.Value;
+		}
+		return dropType;
+	}
+
+	// 그 등급의 아이템 하나.
+	private void GainDropItem(ItemDropType dropType) {
+		List<ItemScript> itemList = ScriptManager.Instance.GetItemListByGrade(dropType);
+		UserInfo.Instance.invenData.GainItem(itemList[Util.GetRandomIntValue(0, itemList.Count - 1)]._itemIndex, 1);
 	}
 
 	// 결과 창의 확인: 마을로 돌아간다.

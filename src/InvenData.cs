@@ -147,6 +147,13 @@ public class InvenData
         FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.GainItem, itemIndex, num);
     }
 
+    // 보상의 아이템을 모두 얻는다.
+    public void GainItem(RewardAssets assets)
+    {
+        for (int i = 0; i < assets._itemList.Count; ++i)
+            GainItem(assets._itemList[i]._itemIndex, assets._itemList[i]._num);
+    }
+
     public void UseItem(int itemIndex, int num)
     {
         SaveItemNum(itemIndex, GetItemNum(itemIndex) - num);

@@ -40,8 +40,7 @@ public class RewardPanel : GuiPanel
     {
         ClosePanel();
 
-        for (int i = 0; i < m_rewardAssets._itemList.Count; ++i)
-            UserInfo.Instance.invenData.GainItem(m_rewardAssets._itemList[i]._itemIndex, m_rewardAssets._itemList[i]._num);
+        UserInfo.Instance.invenData.GainItem(m_rewardAssets);
         QuestManager.Instance.RemoveQuest(m_questIndex);
 
         if (m_waitQuestList.Count > 0)

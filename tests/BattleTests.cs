@@ -220,6 +220,7 @@ public class BattleTests : GameTest
         Assert.True(User.stageData.lose);
         Assert.Equal(1, User.playerData.numLose);
         Assert.False(User.stageData.IsCompleteStage(101));
+        Assert.Empty(User.invenData.LoadInvenList());
 
         Do("click UI/EndConditionPanel/OK", "wait 3");
         Assert.NotNull(TownScene.Instance);
@@ -254,6 +255,31 @@ public class BattleTests : GameTest
         Assert.Equal(100, record._maxScore);
         Assert.Equal(1, User.playerData.numVictory);
         Assert.Equal(new[] { 1, 0, 0, 0, 0 }, User.playerData.LoadEnterStage(101));
+    }
+
+    int Num(string item)
+    {
+        return User.invenData.GetItemNum(Util.ChangeFromItemNameToItemIndex(item));
+    }
+
+    [Fact]
+    public void AWonStageGivesItsFirstClearAndClearRewardsOnceAndItsDropsEachWin()
+    {
+        StartBattle("Stage1_1");
+        ObjectManager.Instance.AllKill();
+        // Three stars: the clear reward's 100 gold and the first clear's 10 crystals with the drop's 50 gold and 10 soul.
+        Assert.Equal(new[] { 150, 10, 10 }, new[] { Num("Gold"), Num("Soul"), Num("Crystal") });
+        // The sure Grade1 item, and at 30 % one more of a grade the drop table draws.
+        Assert.InRange(Num("EnhanceRune1") + Num("SkillBookHeal"), 1, 2);
+        Assert.InRange(User.invenData.LoadInvenList().Where(index => index > 3).Sum(index => User.invenData.GetItemNum(index)), 1, 2);
+        Do("click UI/EndConditionPanel/OK", "wait 3", "click Town/Inven");
+        Assert.Contains("Gold [Button]\n      Label \"골드 150\"\n    Soul [Button]\n      Label \"소울 10\"\n    Crystal [Button]\n      Label \"크리스탈 10\"", m_player.Show("Town/InvenPanel"));
+
+        EngineLoop.Reset();
+        StartBattle("Stage1_1");
+        ObjectManager.Instance.AllKill();
+        Assert.Equal(new[] { 200, 20, 10 }, new[] { Num("Gold"), Num("Soul"), Num("Crystal") });
+        Assert.InRange(Num("EnhanceRune1") + Num("SkillBookHeal"), 2, 4);
     }
 
     [Fact]
