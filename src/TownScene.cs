@@ -44,6 +44,13 @@ public class TownScene : MonoBehaviour
         while (UserInfo.Instance.stageData.IsCompleteStage(stage._stageIndex) && stage._nextStageIndex != 0)
             stage = ScriptManager.Instance.GetStageScript(stage._nextStageIndex);
 
+        // 행동력이 모자라면 들어가지 않는다.
+        if (stage._useActionPoint > UserInfo.Instance.invenData.actionPoint)
+        {
+            PopupInfo.Instance.SetTextIndex("LackActionPoint");
+            return;
+        }
+
         LinkStageAction linkStage = new LinkStageAction();
         linkStage.SetStageIndex(stage._stageIndex);
         linkStage.StartAction();

@@ -283,6 +283,17 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void TheTownEntersNoStageThatCostsMoreActionPointsThanThePlayerHas()
+    {
+        StartTown();
+        User.invenData.ChangeActionPoint(2 - User.invenData.actionPoint);
+        Do("click Town/Stage", "wait 3");
+        Assert.Contains("Label \"행동력이 부족합니다.\"", m_player.Show("Town/PopupInfo"));
+        Assert.Equal(2, User.invenData.actionPoint);
+        Assert.Equal(0, User.playerData.numBattle);
+    }
+
+    [Fact]
     public void PlacementIconsAndTheStatGridShowTheUnits()
     {
         StartBattle("Stage1_1");
