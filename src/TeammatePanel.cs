@@ -74,8 +74,9 @@ public class TeammatePanel : GuiPanel
         m_selectUnitIndex = unitIndex;
 
         // 팀에 들지 않은 유닛은 합성만 한다.
+        bool isTeamMate = UserInfo.Instance.teamData.GetTeamMateByUnitIndex(unitIndex) != null;
         foreach (CustomButton button in m_teammateButtons)
-            button.SetEnable(UserInfo.Instance.teamData.GetTeamMateByUnitIndex(unitIndex) != null);
+            button.SetEnable(isTeamMate);
         m_combinationButton.SetEnable(unitIndex != 0);
 
         if (unitIndex != 0)
