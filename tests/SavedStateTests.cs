@@ -231,7 +231,7 @@ public class SavedStateTests : GameTest
             User.stageData.CompleteStage(101, StageDifficult.Normal, 400, 3, false);
             User.questData.AddReadyQuest(3);
             m_player.Command("quit", TextWriter.Null);
-            string slot = Path.Combine(Application.persistentDataPath, "CloudSlot_FirstTactics.xml");
+            string slot = Assert.Single(CloudSlots());
             Assert.Contains("Name=\"Hero\"", File.ReadAllText(slot));
 
             File.Delete(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
@@ -258,7 +258,7 @@ public class SavedStateTests : GameTest
             doc.Save(slot);
             Restart("LoginScene");
             Assert.Equal(LanguageIndex.English, ScriptManager.Instance.languageIndex);
-            AndroidManager.Instance.LoadGame("FirstTactics", result => { });
+            AndroidManager.Instance.LoadGame(Path.GetFileNameWithoutExtension(slot).Substring("CloudSlot_".Length), result => { });
             AndroidManager.Instance.ProcessLoad();
             SceneManager.LoadScene("TownScene");
             m_player.Frames(1);
@@ -280,12 +280,15 @@ public class SavedStateTests : GameTest
     {
         StartTown();
         m_player.Command("quit", TextWriter.Null);
+        // Nobody is signed in, so no slot loads, whatever its name.
         bool loaded = true;
-        AndroidManager.Instance.LoadGame("FirstTactics", result => loaded = result);
+        AndroidManager.Instance.LoadGame("Slot", result => loaded = result);
         Assert.False(loaded);
         Assert.Null(AndroidManager.Instance.GetAccountGPGS());
-        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "CloudSlot_FirstTactics.xml")));
+        Assert.Empty(CloudSlots());
     }
+
+    static string[] CloudSlots() => Directory.GetFiles(Application.persistentDataPath, "CloudSlot_*.xml");
 
     [Fact]
     public void TimersRecoverEachInItsPeriodUpToItsCap()
