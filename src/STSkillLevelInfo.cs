@@ -97,9 +97,14 @@ public class STSkillLevelInfo : FFMonoBehaviour
 
 		currData._attackerStatus = m_attackerStatusToggle.value;
 		currData._applyStatus = (StatusIndex)Enum.Parse( typeof(StatusIndex), m_applyStatusList.value );
-		// Unlike the other fields these two have no blank check, so an empty box throws here.
-		currData._applyStatusValue = float.Parse( m_applyStatusValueInput.value );
-		currData._connectionTurn = int.Parse( m_connectionTurnInput.value );
+		if ( m_applyStatusValueInput.value != null && m_applyStatusValueInput.value != string.Empty )
+		{
+			currData._applyStatusValue = float.Parse( m_applyStatusValueInput.value );
+		}
+		if ( m_connectionTurnInput.value != null && m_connectionTurnInput.value != string.Empty )
+		{
+			currData._connectionTurn = int.Parse( m_connectionTurnInput.value );
+		}
 		currData._useEssence = m_useEssenceToggle.value;
 		currData._useEssenceIndex = (UseEssenceIndex)Enum.Parse( typeof(UseEssenceIndex), m_useEssenceIndexList.value );
 

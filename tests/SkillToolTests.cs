@@ -124,6 +124,19 @@ public class SkillToolTests : GameTest
     }
 
     [Fact]
+    public void BlankApplyStatusValueAndConnectionTurnKeepTheirValuesAndTheLaterFieldsAreSaved()
+    {
+        Play("pick SkillTool/SkillList ChainSpell", "type " + Info + "LevelData/ApplyStatusValue",
+            "type " + Info + "LevelData/ConnectionTurn", "type " + Info + "LevelData/CameraZoom 3", "click SkillTool/Save");
+
+        SkillLevelData level = Skill("ChainSpell")._skillLevelData[0];
+        Assert.Equal(5f, level._applyStatusValue);
+        Assert.Equal(2, level._connectionTurn);
+        Assert.Equal(3, level._cameraZoom);
+        Assert.DoesNotContain("exception", Log);
+    }
+
+    [Fact]
     public void RemovingABuffKeepsTheUnsavedEditsOfTheForm()
     {
         Play("pick " + Info + "BuffMessage Gen", "click " + Info + "AddBuff", "type " + Info + "LevelData/UseMana 99",
