@@ -141,6 +141,7 @@ public class UIControllManager : FFMonoBehaviour {
 		}
 		
 		// -1 asks for the first active and enabled button under the key; the slots may have gaps.
+		// With none active and enabled there is no button to give.
 		if(sameButtonArrayIndex == -1)
 		{
 			foreach(CustomButton button in m_customButtonList[key]._list.Values)
@@ -150,6 +151,7 @@ public class UIControllManager : FFMonoBehaviour {
 				
 				return button;
 			}
+			return null;
 		}
 		
 		// The slot must exist; the dictionary indexer throws for a missing one.

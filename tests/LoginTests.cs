@@ -278,7 +278,7 @@ public class LoginTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void TheRegistryFindsButtonsAcrossFreedSlotsAndKeepsTheFirstOfTwoLabels()
+    public void TheRegistryFindsButtonsAcrossFreedSlotsOrNoneAndKeepsTheFirstOfTwoLabels()
     {
         StartUi();
         CustomButton[] buttons = { AddButton("G", "G0"), AddButton("G", "G1"), AddButton("G", "G2") };
@@ -287,6 +287,8 @@ public class LoginTests : GameTest, IDisposable
         buttons[0].SetActive(false);
         m_player.Frames(1);
         Assert.Same(buttons[2], UIControllManager.Instance.GetCustomButton("G", -1));
+        buttons[2].SetActive(false);
+        Assert.Null(UIControllManager.Instance.GetCustomButton("G", -1));
 
         CustomLabel first = AddLabel("Dup");
         CustomLabel second = AddLabel("Dup");
