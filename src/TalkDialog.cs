@@ -198,7 +198,7 @@ public class TalkDialog : Prefab2D
 		if( m_chatTime >= 0.05f )
 		{
 			m_chatTime = 0f;
-			// m_chat must be non-empty; an empty line would index past the end here.
+			// An empty line is ended in SetDialogInfo, so m_chat is non-empty here.
 			m_currChat += m_chat[m_stringIndex];
 			
 			m_chatLabel.SetText( m_currChat );
@@ -283,7 +283,7 @@ public class TalkDialog : Prefab2D
 		// 데이터 초기화
 		m_stringIndex = 0;
 		m_currChat = string.Empty;
-		m_endDialog = false;
+		m_endDialog = m_chat.Length == 0;
 		m_chatTime = 0f;
 
 		// 정보 설정없이 비운 항목 수정
