@@ -185,12 +185,14 @@ public class CustomButton : MonoBehaviour {
 		if(enable)
 		{
 			m_background.color = Color.white;
-			m_text.m_text.color = Color.white;
+			if(m_text != null)
+				m_text.m_text.color = Color.white;
 		}
 		else
 		{
 			m_background.color = new Color(0.4f, 0.4f, 0.4f);
-			m_text.m_text.color = new Color(0.4f, 0.4f, 0.4f);
+			if(m_text != null)
+				m_text.m_text.color = new Color(0.4f, 0.4f, 0.4f);
 		}
 	}
 
@@ -205,14 +207,16 @@ public class CustomButton : MonoBehaviour {
 			if(value)
 			{
 				m_background.color = new Color(0.4f, 0.4f, 0.4f);
-				m_text.m_text.color = new Color(0.4f, 0.4f, 0.4f);
+				if(m_text != null)
+					m_text.m_text.color = new Color(0.4f, 0.4f, 0.4f);
 			}
 			else
 			{
 				if(m_enable)
 				{
 					m_background.color = Color.white;
-					m_text.m_text.color = Color.white;
+					if(m_text != null)
+						m_text.m_text.color = Color.white;
 				}
 			}
 		}
