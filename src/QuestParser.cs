@@ -79,6 +79,8 @@ public class QuestParser
 		for( int i = 0; i < list.Count; ++i )
 		{
 			XmlNode node = list[i];
+			if( node.Name.IndexOf("#") != -1 )
+				continue;
 			ActiveCondition condition = null;
 
 			// The element name plus "Condition" names the class to create, so Kill maps to

@@ -391,6 +391,7 @@ public class QuestTests : GameTest
     [Fact]
     public void ReadyQuestsCheckEveryFrameAndTheNextQuestSkipsKnownOnes()
     {
+        // TestLevel's conditions carry a comment, as a designer writes one.
         AddTestQuests();
         Town(Tutorial1, Daily1);
         m_player.Frames(3);
