@@ -103,9 +103,7 @@ public class ShopScript
                     break;
 
                 case "RequireNum":
-                    // Parsed as int, so a fractional amount such as "1.5" throws even though the
-                    // field is a float.
-                    script._requireNum = int.Parse(attribute.Value);
+                    script._requireNum = float.Parse(attribute.Value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
 
                 case "BuyIndex":

@@ -312,13 +312,13 @@ public class StageScript
 			
 			switch (attr.Name) {
 				case "Gold":
-					script._stageReward[difficult]._dropAssets._gold = float.Parse(attr.Value);
+					script._stageReward[difficult]._dropAssets._gold = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 					break;
 				case "Soul":
-					script._stageReward[difficult]._dropAssets._soul = float.Parse(attr.Value);
+					script._stageReward[difficult]._dropAssets._soul = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 					break;
 				case "ItemChance":
-					script._stageReward[difficult]._dropAssets._chance = float.Parse(attr.Value);
+					script._stageReward[difficult]._dropAssets._chance = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 					break;
 				default:
 					Debug.Log(string.Format("Invalid Attribute name={0}", attr.Name));
@@ -344,7 +344,7 @@ public class StageScript
 						itemDrop = (ItemDropType)System.Enum.Parse(typeof(ItemDropType), attr.Value);
 						break;
 					case "ItemDropChance":
-						itemChance = float.Parse(attr.Value);
+						itemChance = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 					default:
 						Debug.Log(string.Format("Invalid Attribute name={0}", attr.Name));

@@ -34,7 +34,7 @@ public class UnitLevelData
         for (StatusIndex i = StatusIndex.MaxHealthPoint; (int)i < (int)StatusIndex.Max; i++) {
             float statValue = 0.0f;
             if (values[index + colomnIndex] != string.Empty) {									
-                statValue = float.Parse(values[index + colomnIndex]);
+                statValue = float.Parse(values[index + colomnIndex], System.Globalization.CultureInfo.InvariantCulture);
             }
             this._firstData.SetStatValue(i, statValue);
             colomnIndex++;
@@ -47,7 +47,7 @@ public class UnitLevelData
 
 		// The first cell of the last-level row is an exponent clamped to 0.5..1.5 that bends the
 		// midpoint.
-		float exponent = float.Parse(values[index + colomnIndex]);
+		float exponent = float.Parse(values[index + colomnIndex], System.Globalization.CultureInfo.InvariantCulture);
 		if(exponent < 0.5f)
 		{
 			exponent = 0.5f;	
@@ -62,7 +62,7 @@ public class UnitLevelData
         for (StatusIndex i = StatusIndex.MaxHealthPoint; (int)i < (int)StatusIndex.Max; i++) {
             float statValue = 0.0f;
             if (values[index + colomnIndex] != string.Empty) {									
-                statValue = float.Parse(values[index + colomnIndex]);
+                statValue = float.Parse(values[index + colomnIndex], System.Globalization.CultureInfo.InvariantCulture);
             }
             this._lastData.SetStatValue(i, statValue);
             colomnIndex++;

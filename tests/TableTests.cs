@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -105,6 +106,26 @@ public class TableTests : GameTest
         Assert.Contains("Duplicate TextKey = Twice", Log);
         Tables.SaveLanguageData(LanguageIndex.Japanese);
         Assert.Equal("기본값", Tables.GetText("Korean"));
+    }
+
+    [Fact]
+    public void ADeviceWithADecimalCommaReadsTheTablesFractionsAsWrittenAndAPriceMayHaveOne()
+    {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        string data = "Assets/Resources/GameData/";
+        File.WriteAllText(data + "ShopScriptList.xml", File.ReadAllText(data + "ShopScriptList.xml").Replace("RequireNum=\"10\"", "RequireNum=\"0.5\""));
+        File.WriteAllText(data + "StageScriptList.xml", File.ReadAllText(data + "StageScriptList.xml")
+            .Replace("ItemChance=\"30\"", "ItemChance=\"30.5\"").Replace("ItemDropChance=\"90\"", "ItemDropChance=\"89.5\""));
+        File.WriteAllText(data + "CsvScript/BalanceStat.csv", File.ReadAllText(data + "CsvScript/BalanceStat.csv").Replace("\n1;3000;", "\n1.25;3000;"));
+        m_player.Start("LoginScene");
+
+        Assert.Equal(0.5f, Tables.GetShopScript(1)._requireNum);
+        DropAsset drop = Tables.GetStageScript(101)._stageReward[(int)StageDifficult.Normal]._dropAssets;
+        Assert.Equal(30.5f, drop._chance);
+        Assert.Equal(89.5f, drop._dropTable[ItemDropType.Grade1]);
+        // The center level lies at 0.5 * 1.25 of the way from level 1's 300 to the last level's 3000.
+        UnitLevelData attacker = Tables.GetLevelData(Util.ChangeFromUnitNameToUnitIndex("PlayerAttacker"), 1);
+        Assert.Equal(1987.5f, attacker.GetLevelData(35).GetStatValue(StatusIndex.MaxHealthPoint));
     }
 
     [Fact]
