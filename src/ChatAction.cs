@@ -105,9 +105,7 @@ public class ChatAction : QuestAction
                                     }
                                     break;
                                 case "Time":
-                                    // float.Parse uses the current culture, so a decimal comma or
-                                    // point in Time depends on it.
-                                    time = float.Parse(attr.Value);
+                                    time = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
                                     break;
                                 case "Sound":
                                     soundName = attr.Value;

@@ -21,7 +21,7 @@ public class ElapsedTimeAction : QuestAction
             switch (attribute.Name)
             {   
                 case "Time":
-                    m_elapsedTime = float.Parse(attribute.Value);
+                    m_elapsedTime = float.Parse(attribute.Value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
 
                 default:

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -181,6 +182,30 @@ public class QuestTests : GameTest
         Assert.Equal(new[] { Tutorial2, Daily1 }, Quests.excuteQuestList.Keys);
         Assert.True(Quests.GetExcuteQuest(Daily1).IsStart());
         Assert.Equal("Hero", User.playerData.playerName);
+    }
+
+    [Fact]
+    public void ADeviceWithADecimalCommaFadesAndWaitsForTheTimesAsWritten()
+    {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        Town();
+        m_player.Wait(0.5f);
+        Click("TalkDialog");
+        Click("TalkDialog");
+        m_player.Wait(0.8f);
+        Click("TalkDialog");
+        Click("TalkDialog");
+        // Half a second out to black and half a second back in.
+        m_player.Wait(1.2f);
+        Assert.Contains("Character [texture Naby_2]", Screen());
+        Talk();
+        Click("InputPanel/OK");
+        m_player.Wait(2f);
+        Click("TalkDialog");
+        OK();
+        // Half a second with no clicks, then the highlight.
+        m_player.Wait(0.6f);
+        Assert.Contains("ClickButtonEffect(Clone) [Highlight]", Screen());
     }
 
     [Fact]
