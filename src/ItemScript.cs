@@ -86,6 +86,8 @@ public class ItemScript
 		for (int i = 0; i < nodeRoot.ChildNodes.Count; ++i)
 		{
 			XmlNode node = nodeRoot.ChildNodes[i];
+			if (node.Name.IndexOf("#") != -1)
+				continue;
 		
 			// Never null; every child element becomes an item, with Reset defaults for any
 			// attribute it lacks.

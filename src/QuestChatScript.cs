@@ -212,8 +212,8 @@ public class QuestChatScript {
         }
 
         // Trailing cells that don't fill a whole row are dropped. For example 4 columns and 22
-        // cells gives (22-1)/4 = 5 rows.
-        int numRow = (values.Length - 1) / numColumn;
+        // cells gives 22/4 = 5 rows.
+        int numRow = values.Length / numColumn;
 
         QuestChatScript info = null;
         QuestChatScript defaultValue = new QuestChatScript();

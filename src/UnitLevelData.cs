@@ -160,7 +160,7 @@ public class UnitLevelData
         UnitLevelData retData = null;
         int unitIndex = 0;
 		//데이터 pairing - firstData, lastData
-		for (int row = 0, rowCount = (values.Length - 1) / numColumn; row < rowCount; row++) {
+		for (int row = 0, rowCount = values.Length / numColumn; row < rowCount; row++) {
 			if (row < 2) {
 				continue;
 			}
