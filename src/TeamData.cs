@@ -190,6 +190,7 @@ public class TeamData
 	{
 		// 기존 데이터를 모두 지워버린다
 		List<int> unitIndexList = LoadUnitList();
+		unitIndexList.AddRange(LoadPlayerUnitList());
 		for(int i = 0; i < unitIndexList.Count; ++i)
 		{
 			Util.DeleteBinaryFormat( string.Format("UnitSaveData_{0}", unitIndexList[i]));

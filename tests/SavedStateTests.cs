@@ -251,7 +251,9 @@ public class SavedStateTests : GameTest
             Assert.True(User.questData.IsReadyQuest(3) && !User.questData.IsRemoveQuest(3));
 
             // A backup without achievements over this device: the acquired-item totals are seeded
-            // again from the restored inventory.
+            // again from the restored inventory, and a player unit wears none of the device's runes.
+            int player = User.teamData.m_playerList[0];
+            User.teamData.Equip(player, 1, User.enhanceRuneData.GetEnhanceRuneSaveData(0));
             XmlDocument doc = new XmlDocument();
             doc.Load(slot);
             doc.DocumentElement.RemoveChild(doc.DocumentElement.SelectSingleNode("Achive"));
@@ -263,6 +265,7 @@ public class SavedStateTests : GameTest
             SceneManager.LoadScene("TownScene");
             m_player.Frames(1);
             Assert.Equal(500, User.achivementData.LoadAcquireItem(Util.ChangeFromItemNameToItemIndex("Gold")));
+            Assert.Equal(0, User.teamData.GetEquipNum(player));
 
             // While a load replaces the parts, no timer changes them.
             AndroidManager.Instance.ProcessLoad();
