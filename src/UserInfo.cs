@@ -51,8 +51,8 @@ public class UserInfo : MonoBehaviour
     public AchivementData achivementData { get { return m_achivementData; } }
 
     /// <summary>
-    /// Sets up every part from the store, in the order their reads need; a second call would add
-    /// the timers again, so it runs once a start.
+    /// Sets up every part from the store, in the order their reads need; it runs once a start, and
+    /// again after a cloud load.
     /// </summary>
     public void FirstSettingAfterPlay()
     {
