@@ -124,6 +124,7 @@ public class EnhanceRuneSaveData
     //아이템을 복사해서 필요한 곳에 대입.
     public void Copy(EnhanceRuneSaveData copyData)
     {
+        Reset();
         _itemIndex = copyData._itemIndex;
         _itemGrade = copyData._itemGrade;
         for (int count = 0; count < _mainStatus.Length; count++)
