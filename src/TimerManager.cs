@@ -252,8 +252,8 @@ public class TimerManager : FFMonoBehaviour
             }
         }
 
-        // Drops the dictionary entries only; the StaminaTimer components stay on the object until
-        // ResetStaminaTimer or FirstSettingAfterPlay handles them.
+        // Drops the dictionary entries only; the caller destroys the StaminaTimer components
+        // before this with ResetStaminaTimer, which finds them through these entries.
         m_staminaTimerList.Clear();
 
         m_firstInstallTime = new System.DateTime(installYear, installMonth, installDay);
