@@ -114,7 +114,7 @@ public class ShopData
         shopElement.SetAttribute("GoldNum", m_saveData._useGoldRefresh.ToString());
         shopElement.SetAttribute("CrystalNum", m_saveData._useCrystalRefresh.ToString());
         shopElement.SetAttribute("Refresh", m_saveData._enableRefresh.ToString());
-        // Only totalSeconds is exported, so _lastRefreshShopTime must not be null here.
+        // Only totalSeconds is exported; TimeData is a struct, so it is never null here.
         shopElement.SetAttribute("Time", m_saveData._lastRefreshShopTime.totalSeconds.ToString());
 
         // Categories are written by position, with the name from casting the position to
@@ -172,8 +172,7 @@ public class ShopData
                     data._enableRefresh = bool.Parse(attribute.Value);
                     break;
                 case "Time":
-                    // Writes into the existing TimeData of the fresh default save, which must be
-                    // non-null for this to work.
+                    // TimeData is a struct, so this sets the value held in the fresh default save.
                     data._lastRefreshShopTime.totalSeconds = int.Parse(attribute.Value);
                     break;
                 default:
