@@ -266,13 +266,13 @@ public class TimerManager : FFMonoBehaviour
     public void FirstSettingAfterPlay()
     {
         // 디바이스에서 기억하고 있는 내용을 읽어와 최초 설치시간을 로드한다.
-        // A second call keeps the timers it added before; SyncTimer below sets them again.
-        if (refreshShopTimer == null)
-            refreshShopTimer = gameObject.AddComponent<RefreshShopTimer>();
-        if (cleanupTimer == null)
-            cleanupTimer = gameObject.AddComponent<SuppressionMystTimer>();
-        if (actionPointTimer == null)
-            actionPointTimer = gameObject.AddComponent<ActionPointTimer>();
+        // A second call replaces the timers of the first, as ResetStaminaTimer does.
+        Destroy(refreshShopTimer);
+        Destroy(cleanupTimer);
+        Destroy(actionPointTimer);
+        refreshShopTimer = gameObject.AddComponent<RefreshShopTimer>();
+        cleanupTimer = gameObject.AddComponent<SuppressionMystTimer>();
+        actionPointTimer = gameObject.AddComponent<ActionPointTimer>();
 
         List<int> unitIndexList = UserInfo.Instance.teamData.LoadUnitList();
         for( int i = 0; i < unitIndexList.Count; ++i )

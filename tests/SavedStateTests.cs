@@ -268,12 +268,12 @@ public class SavedStateTests : GameTest
             Assert.Equal(0, User.teamData.GetEquipNum(player));
 
             // While a load replaces the parts, no timer changes them; the town that sets them up
-            // again keeps one timer of each.
+            // again runs one timer of each.
             AndroidManager.Instance.ProcessLoad();
             m_player.Wait(280);
             Assert.Equal(18, User.invenData.actionPoint);
             SceneManager.LoadScene("TownScene");
-            m_player.Frames(1);
+            m_player.Frames(2);
             Assert.Single(TimerManager.Instance.gameObject.GetComponents<ActionPointTimer>());
         }
         finally
