@@ -38,7 +38,7 @@ public class EnhanceSkillScript
 		}
 		else
 		{
-			_min = float.Parse(values[index + valueIndex]);
+			_min = float.Parse(values[index + valueIndex], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		++valueIndex;
 
@@ -48,7 +48,7 @@ public class EnhanceSkillScript
 		}
 		else
 		{
-			_middle = float.Parse(values[index + valueIndex]);
+			_middle = float.Parse(values[index + valueIndex], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		++valueIndex;
 
@@ -58,7 +58,7 @@ public class EnhanceSkillScript
 		}
 		else
 		{
-			_max = float.Parse(values[index + valueIndex]);
+			_max = float.Parse(values[index + valueIndex], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		++valueIndex;
 	}

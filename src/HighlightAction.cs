@@ -33,7 +33,7 @@ public class HighlightAction : QuestAction
                     break;
 
 				case "Time":
-					m_time = float.Parse(attribute.Value);
+					m_time = float.Parse(attribute.Value, System.Globalization.CultureInfo.InvariantCulture);
 					break;
 
                 default:
