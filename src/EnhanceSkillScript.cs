@@ -93,7 +93,7 @@ public class EnhanceSkillScript
 		
 		// Integer division drops an incomplete final row. For example, 43 cells with 5 columns
 		// give 8 rows.
-		int numRow = (values.Length - 1) / numColumn;
+		int numRow = values.Length / numColumn;
 
 		EnhanceSkillScript script;
 		EnhanceSkillScript defaultScript = new EnhanceSkillScript();

@@ -53,7 +53,7 @@ public class LevelExpTable
 			return;
 		}
 		
-		int numRow = (values.Length - 1) / numColumn;
+		int numRow = values.Length / numColumn;
 
 		for(int i = 0; i < numRow; ++i)
 		{

@@ -115,7 +115,7 @@ public class TextScript
 		}
 		
 		// Trailing cells that don't fill a whole row are ignored.
-		int rowCount = (values.Length - 1) / numColumn;		
+		int rowCount = values.Length / numColumn;		
 		
 		TextScript defaultValue = new TextScript();
 		
@@ -187,7 +187,7 @@ public class TextScript
 			return string.Empty;
 		}
 		
-		int rowCount = (values.Length - 1) / numColumn;		
+		int rowCount = values.Length / numColumn;		
 		
 		TextScript defaultValue = new TextScript();
 		
